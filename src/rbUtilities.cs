@@ -1,0 +1,248 @@
+namespace torleVel
+{
+    using System;
+    using System.Linq;
+    using System.Text;
+    using System.Windows.Forms;
+    using System.Xml;
+    using System.Text.RegularExpressions;
+    using System.Drawing;
+
+    internal class rbUtilities
+    {
+
+        #region TRAANSLATION FUNCTION - REMOTE XML
+
+        public static String FileFullPath_TRANS_Remote_XML(String xmlfile)
+        {
+            String x = "";
+            try
+            {
+                com.talmeren.www.torleVel_WM_Service trans = new com.talmeren.www.torleVel_WM_Service();
+                x = trans.fileFullPath(xmlfile);
+                trans.Dispose();
+            }
+            catch (System.Exception Ex)
+            {
+                String errorMsg = Ex.Message;
+            }
+            return x;
+        }
+
+        public static XmlNodeList getBIBLE_TRANS_Remote_XML(String xPath, String xmlfile)
+        {
+            XmlNode Book_Node = null;
+            XmlNodeList Chapter_Nodes = null;
+            if (!String.IsNullOrEmpty(xmlfile))
+            {
+                try
+                {
+                    com.talmeren.www.torleVel_WM_Service trans = new com.talmeren.www.torleVel_WM_Service();
+                    Book_Node = trans.getRBBibleWebXmlFileCache(xmlfile);
+                    XmlDocument bibleDoc = new XmlDocument();
+                    bibleDoc.AppendChild(bibleDoc.ImportNode(Book_Node, true));
+                    Chapter_Nodes = bibleDoc.SelectNodes(xPath);
+                    trans.Dispose();
+                }
+                catch (System.Exception Ex)
+                {
+                    String errorMsg = Ex.Message;
+                }
+            }
+            return Chapter_Nodes;
+        }
+        #endregion
+        #region byte
+        public static bool IsByte(object value)
+        {
+            try
+            {
+                System.Type type = value.GetType();
+
+                if (type.Name == "Byte[]")
+                {
+                    return true;
+                }
+
+                return false;
+            }
+            catch (FormatException ex)
+            {
+                return false;
+            }
+        }
+
+        public static string ConvertToString(object value)
+        {
+            System.Text.Encoding encoding = System.Text.Encoding.UTF8;
+
+            try
+            {
+                if (value != null)
+                {
+                    if (IsByte(value))
+                    {
+                        string rString = encoding.GetString((byte[]) value, 0, ((byte[]) value).Length);
+                        return rString;
+                    }
+
+                    return (value).ToString();
+                }
+
+                return "";
+            }
+            catch (FormatException ex)
+            {
+                return "";
+            }
+        }
+
+        public static int ConvertToInt(object value)
+        {
+            System.Text.Encoding encoding = System.Text.Encoding.UTF8;
+
+            try
+            {
+                if (value != null)
+                {
+                    int rInt = int.Parse((encoding.GetString((byte[]) value, 0, ((byte[]) value).Length)).ToString());
+
+                    return rInt;
+                }
+
+                return 0;
+            }
+            catch (FormatException ex)
+            {
+                return 0;
+            }
+        }
+        #endregion byte
+        #region DRAG AND DROP
+        // Determines the absolut position of a point on a control in 
+        // relation to another parent control
+        public static Point GetAbsolute(Point point, Control sourceControl, Control rootControl)
+        {
+            Point absPoint = new Point();
+
+            // going upwards to the root projection
+            for (Control current = sourceControl; current != rootControl; current = current.Parent)
+            {
+                absPoint.Offset(current.Left, current.Top);
+            }
+
+            // adding position from the point itself
+            absPoint.Offset(point.X, point.Y);
+            return absPoint;
+        }
+
+        // Helper method to adjust a control's mouse event handlers
+        public static void SetHandlers(Control control, MouseEventHandler mouseDownEventHandler,
+            MouseEventHandler mouseUpEventHandler, MouseEventHandler mouseMoveEventHandler)
+        {
+            // Add mouse event handlers to control
+            control.MouseDown -= mouseDownEventHandler;
+            control.MouseUp -= mouseUpEventHandler;
+            control.MouseMove -= mouseMoveEventHandler;
+            control.MouseDown += mouseDownEventHandler;
+            control.MouseUp += mouseUpEventHandler;
+            control.MouseMove += mouseMoveEventHandler;
+            foreach (Control c in control.Controls)
+            {
+                // Add mouse event handlers to control's child controls
+                SetHandlers(c, mouseDownEventHandler, mouseUpEventHandler, mouseMoveEventHandler);
+            }
+        }
+
+        public static void RemoveHandlers(Control control, MouseEventHandler mouseDownEventHandler,
+            MouseEventHandler mouseUpEventHandler, MouseEventHandler mouseMoveEventHandler)
+        {
+            // Remove mouse event handlers from control
+            control.MouseDown -= mouseDownEventHandler;
+            control.MouseUp -= mouseUpEventHandler;
+            control.MouseMove -= mouseMoveEventHandler;
+            foreach (Control c in control.Controls)
+            {
+                // Remove mouse event handlers from child controls
+                RemoveHandlers(c, mouseDownEventHandler, mouseUpEventHandler, mouseMoveEventHandler);
+            }
+        }
+        #endregion
+        #region DISPOSE
+        public static void SafeDispose<T>(ref T obj) where T : IDisposable
+        {
+            if (obj != null)
+            {
+                obj.Dispose();
+                obj = default(T);
+            }
+        }
+        #endregion
+        #region STOP WORD REMOVAL:wordsRemoval
+        public static string StopWordsRemoval(string text)
+        {
+            String stopwrds = "I, a, an, are, as, at, be, by, for, from, in, is, it, la, of, on, or, that, the, this, to, was, and, the, how, am";
+            String lowerwrds = text;
+            if (!String.IsNullOrEmpty(text))
+            {
+                //strip out spaces
+                stopwrds = Regex.Replace(stopwrds, @"\s", "");
+                String[] stopwordsList = stopwrds.Split(',');
+                String cLower = "";
+                foreach (String stopwrd in stopwordsList)
+                {
+                    cLower = @"\b" + stopwrd + @"\b";
+                    lowerwrds = Regex.Replace(lowerwrds, @cLower, "", RegexOptions.IgnoreCase);
+                }
+                lowerwrds = Regex.Replace(lowerwrds, "[^a-zA-Z0-9]", " ", RegexOptions.IgnoreCase);
+            }
+            return lowerwrds.Trim();
+        }
+        #endregion StopWordsRemoval
+        #region REDUCE TEXT
+        public static string ReduceText(string text, int num, string hellip)
+        {
+            int textINT = num;
+            string wrdChnge = "";
+            int ttxtLgth = int.Parse(text.Length.ToString());
+
+            if (ttxtLgth > textINT)
+            {
+                wrdChnge = text.Substring(0, textINT) + hellip;
+            }
+            else
+            {
+                wrdChnge = (text).ToString();
+            }
+            return ((wrdChnge).ToString());
+        }
+        #endregion reduce text
+        #region SEARCH STRING LOCATOR
+        public static string SearchStringLocator(string text, string textToFind)
+        {
+            int padfront = 40;
+            int padback = 40;
+            string sRes = "";
+            string padF = "";
+            string padB = "";
+            //ttxtLgth - length of the text
+            int ttxtLgth = int.Parse(text.Length.ToString());
+
+            //location of first instance of our needle
+            int ipos = text.IndexOf((textToFind).ToString());
+            if (ipos != -1)
+            {
+                if ((ipos - padfront) > 0) { padF = "..."; padfront = ipos - padfront; } else { padfront = 0; }
+                if ((ttxtLgth - padback) < (ttxtLgth - ipos)) { padB = "..."; padback = ipos + padback; } else { padback = ttxtLgth - (ipos + 1); }
+                sRes = padF + text.Substring(padfront, padback) + padB;
+            }
+            else
+            {
+                sRes = (text).ToString();
+            }
+            return ((sRes).ToString());
+
+        }
+        #endregion search string locator
+    }
+}
