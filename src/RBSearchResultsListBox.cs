@@ -75,7 +75,7 @@ namespace torleVel
 		public RBSearchResultsListBox()
 		{
 			bmpBackBuffer = null;
-			bmpBackBuffer = new Bitmap(ClientSize.Width, ClientSize.Height);
+			bmpBackBuffer = new Bitmap(Math.Max(ClientSize.Width, 1), Math.Max(ClientSize.Height, 1));
 
 			brushScrollPosition = new SolidBrush(Color.Gray);
 			scrollPosition = 0;

@@ -89,7 +89,7 @@ namespace torleVel
         public RBTextBox()
         {
             this.bmpBackBuffer = null;
-            this.bmpBackBuffer = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);            
+            this.bmpBackBuffer = new Bitmap(Math.Max(this.ClientSize.Width, 1), Math.Max(this.ClientSize.Height, 1));            
             this.brushScrollPosition = new SolidBrush(Color.Gray);
             this.scrollPosition = 0;
             this.totalListHeight = 0;

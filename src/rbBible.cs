@@ -232,7 +232,7 @@ namespace torleVel
 				&& fileName.Trim('.').Length > 0;
 		}
 		private void ResponseReceived(IAsyncResult res) {
-			string filePath = newBible.App_LOCAL_PATH + "\\DBs\\" + BookDownloading.Filename;
+			string filePath = newBible.App_LOCAL_PATH + "/DBs/" + BookDownloading.Filename;
 			try {
 				m_req.Credentials = System.Net.CredentialCache.DefaultCredentials;
 				m_resp = (HttpWebResponse)m_req.EndGetResponse(res);
@@ -824,12 +824,12 @@ namespace torleVel
 			SearchTextLabel.Location = new Point(20, searchHintLabel.Location.Y + searchHintLabel.Height + 10);
 			SearchTextLabel.Parent = searchPnl;
 			SearchTextLabel.LabelLoc = new Point(4, 6);
-			SearchTextLabel.LabelBackground = new Bitmap(App_LOCAL_PATH + "\\Res\\input_bg.jpg");
+			SearchTextLabel.LabelBackground = new Bitmap(App_LOCAL_PATH + "/Res/input_bg.jpg");
 			SearchTextLabel.MouseUp += new MouseEventHandler(btnSHowSIP_Click);
 			SearchTextBox.Parent = searchPnl;
 
 			searchSubmit_lnk.Location = new Point(SearchTextLabel.Location.X, SearchTextLabel.Location.Y + SearchTextLabel.Height + 30);
-			Bitmap bmp = new Bitmap(App_LOCAL_PATH + "\\Res\\scripture_search.jpg");
+			Bitmap bmp = new Bitmap(App_LOCAL_PATH + "/Res/scripture_search.jpg");
 			searchSubmit_lnk.Image = bmp;
 			searchSubmit_lnk.Size = new Size(searchSubmit_lnk.Image.Width, searchSubmit_lnk.Image.Height);
 			searchSubmit_lnk.Parent = searchPnl;
@@ -902,7 +902,7 @@ namespace torleVel
 			verseTextLabel.Location = new Point(leftMargin, keypadTop - 60);
 			verseTextLabel.Parent = chapterSelectPnl;
 			verseTextLabel.LabelLoc = new Point(4, 6);
-			verseTextLabel.LabelBackground = new Bitmap(App_LOCAL_PATH + "\\Res\\input_bg.jpg");
+			verseTextLabel.LabelBackground = new Bitmap(App_LOCAL_PATH + "/Res/input_bg.jpg");
 
 			// keypad: three keys per row, 11 = clear, 12 = done
 			string[] keyImages = {
@@ -919,7 +919,7 @@ namespace torleVel
 				PictureBox key = new PictureBox();
 				int keyLeft = (i % 3 == 0) ? leftMargin : leftMargin + previousKey.Location.X + previousKey.Image.Width;
 				key.Location = new Point(keyLeft, rowTop);
-				key.Image = new Bitmap(App_LOCAL_PATH + "\\Res\\numberpadd\\" + keyImages[i] + ".jpg");
+				key.Image = new Bitmap(App_LOCAL_PATH + "/Res/numberpadd/" + keyImages[i] + ".jpg");
 				key.Size = new Size(key.Image.Width, key.Image.Height);
 				key.Tag = keyValues[i];
 				key.MouseUp += new MouseEventHandler(ChapterSelectButton_Click);
@@ -931,23 +931,23 @@ namespace torleVel
 		private void initAppSettings() {
 			int formWidth = base.Width;
 			int formHeight = base.Height;
-			string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
 			menuPnl.Size = new Size(formWidth, 80);
-			Bitmap menuBackground = new Bitmap(appPath + "\\Res\\menu_bg.jpg");
+			Bitmap menuBackground = new Bitmap(appPath + "/Res/menu_bg.jpg");
 			menuBG.Size = new Size(formWidth, 80);
 			menuBG.Parent = menuPnl;
 			mainSectionLabel.Size = new Size(formWidth, 80);
 			mainSectionLabel.Location = new Point(0, 0);
 			mainSectionLabel.Parent = menuPnl;
 			mainSectionLabel.LabelLoc = new Point(menuPnl.Location.X, menuPnl.Location.Y);
-			mainSectionLabel.LabelBackground = new Bitmap(appPath + "\\Res\\menu_bg.jpg");
+			mainSectionLabel.LabelBackground = new Bitmap(appPath + "/Res/menu_bg.jpg");
 			menuBG.SendToBack();
 
 			bottomMenuPnl.Size = new Size(formWidth, FooterHeight);
 			bottomMenuPnl.Parent = this;
 			bottomMenuPnl.BringToFront();
-			Bitmap bottomBar = new Bitmap(appPath + "\\Res\\bottom_bar.jpg");
+			Bitmap bottomBar = new Bitmap(appPath + "/Res/bottom_bar.jpg");
 			Bitmap bottomBackground = new Bitmap(formWidth, 80);
 			using (Graphics g = Graphics.FromImage(bottomBackground)) {
 				g.DrawImage(bottomBar, new Rectangle(0, 0, bottomBackground.Width, bottomBackground.Height), new Rectangle(0, 0, bottomBar.Width, bottomBar.Height), GraphicsUnit.Pixel);
@@ -962,7 +962,7 @@ namespace torleVel
 			int nextLeft = 0;
 
 			books_lnk.Location = new Point(12, buttonTop);
-			Bitmap bmp = new Bitmap(appPath + "\\Res\\books_btn.jpg");
+			Bitmap bmp = new Bitmap(appPath + "/Res/books_btn.jpg");
 			books_lnk.Image = bmp;
 			books_lnk.Size = new Size(books_lnk.Image.Width, books_lnk.Image.Height);
 			books_lnk.Parent = bottomMenuPnl;
@@ -971,7 +971,7 @@ namespace torleVel
 
 			nextLeft = books_lnk.Location.X + books_lnk.Image.Width;
 			search_lnk.Location = new Point(nextLeft + buttonSpacing, buttonTop);
-			bmp = new Bitmap(appPath + "\\Res\\search_btn.jpg");
+			bmp = new Bitmap(appPath + "/Res/search_btn.jpg");
 			search_lnk.Image = bmp;
 			search_lnk.Size = new Size(search_lnk.Image.Width, search_lnk.Image.Height);
 			search_lnk.Parent = bottomMenuPnl;
@@ -980,7 +980,7 @@ namespace torleVel
 
 			nextLeft = search_lnk.Location.X + search_lnk.Image.Width;
 			settings_lnk.Location = new Point(nextLeft + buttonSpacing, buttonTop);
-			bmp = new Bitmap(appPath + "\\Res\\settings_btn.jpg");
+			bmp = new Bitmap(appPath + "/Res/settings_btn.jpg");
 			settings_lnk.Image = bmp;
 			settings_lnk.Size = new Size(settings_lnk.Image.Width, settings_lnk.Image.Height);
 			settings_lnk.Parent = bottomMenuPnl;
@@ -990,7 +990,7 @@ namespace torleVel
 			nextLeft = settings_lnk.Location.X + settings_lnk.Image.Width * 2 + 14;
 			back_lnk.Visible = false;
 			back_lnk.Location = new Point(nextLeft + buttonSpacing, buttonTop);
-			bmp = new Bitmap(appPath + "\\Res\\previous_btn.jpg");
+			bmp = new Bitmap(appPath + "/Res/previous_btn.jpg");
 			back_lnk.Image = bmp;
 			back_lnk.Size = new Size(back_lnk.Image.Width, back_lnk.Image.Height);
 			back_lnk.Parent = bottomMenuPnl;
@@ -999,7 +999,7 @@ namespace torleVel
 			bmp = null;
 
 			exit_lnk.Location = new Point(formWidth - 75, buttonTop);
-			bmp = new Bitmap(appPath + "\\Res\\exit_btn.jpg");
+			bmp = new Bitmap(appPath + "/Res/exit_btn.jpg");
 			exit_lnk.Image = bmp;
 			exit_lnk.Size = new Size(exit_lnk.Image.Width, exit_lnk.Image.Height);
 			exit_lnk.Parent = bottomMenuPnl;
@@ -1107,7 +1107,7 @@ namespace torleVel
 		}
 
 		private void updateConnectionString() {
-			App_LOCAL_DBSTRING_SQLce = "Data Source=" + App_LOCAL_PATH + "\\DBs\\" + DefaultBIBLE + "; Password=YOUR_DB_PASSWORD";
+			App_LOCAL_DBSTRING_SQLce = "Data Source=" + App_LOCAL_PATH + "/DBs/" + DefaultBIBLE + "; Password=YOUR_DB_PASSWORD";
 		}
 
 		private void OpenConnection() {
@@ -1352,11 +1352,11 @@ namespace torleVel
 			_myVersesBrowser.parentBaseHeight = base.ClientSize.Height - screenSubArea;
 			_mySearchResults.parentBaseHeight = base.ClientSize.Height - screenSubArea;
 
-			App_LOCAL_PATH = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			App_LOCAL_PATH = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
 			DefaultBIBLE = "wm_kjv.sdf";
-			settingsXML_PATH = App_LOCAL_PATH + "\\Res\\LocalData\\" + settingsXML_FILE;
-			DB_PATH = App_LOCAL_PATH + "\\DBs";
+			settingsXML_PATH = App_LOCAL_PATH + "/Res/LocalData/" + settingsXML_FILE;
+			DB_PATH = App_LOCAL_PATH + "/DBs";
 
 			loadXml(newBible.settingsXML_PATH.ToString());
 
