@@ -465,6 +465,7 @@ namespace torleVel
 
 		private void bookChapter_SELECTED(Text textItem)
 		{
+			rbBible.SearchResultEvt_Clicked(textItem);
 		}
 
 		/// <summary>

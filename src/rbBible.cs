@@ -356,6 +356,11 @@ namespace torleVel
 			newBible.contentPnl.Show();
 		}
 
+		public static void SearchResultEvt_Clicked(Text textItem) {
+			newBible.lastBookSELECTED = newBible._myBooks.Items.Find(bk => bk.ID == textItem.BookID);
+			ChapterEvt_Clicked(new BookListItem(textItem.ChapterID, textItem.BookTitle + " " + textItem.ChapterID, 0, "chapter", textItem.BookID), true);
+		}
+
 		public static void hideAllSettingsPanel() {
 			newBible.MainSettingsPnl.Visible = false;
 			                

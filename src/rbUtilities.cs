@@ -233,7 +233,7 @@ namespace torleVel
             if (ipos != -1)
             {
                 if ((ipos - padfront) > 0) { padF = "..."; padfront = ipos - padfront; } else { padfront = 0; }
-                if ((ttxtLgth - padback) < (ttxtLgth - ipos)) { padB = "..."; padback = ipos + padback; } else { padback = ttxtLgth - (ipos + 1); }
+                if ((ipos + textToFind.Length + padback) < ttxtLgth) { padB = "..."; padback = ipos + textToFind.Length + padback - padfront; } else { padback = ttxtLgth - padfront; }
                 sRes = padF + text.Substring(padfront, padback) + padB;
             }
             else
