@@ -282,7 +282,7 @@ namespace torleVel
 			//Set Bible Version
 			string BOOK_DB_CODE = bkTrans.Code;
 			newBible.CurrentTranslationTitle = bkTrans.Title;
-			newBible.CurrentTranslationCode = bkTrans.Code;
+			newBible.CurrentTranslationCode = "[" + bkTrans.Code + "]";
 			newBible.DefaultBIBLE = bkTrans.Filename;
 			try {
 				newBible.doc = null;

@@ -14,12 +14,35 @@ namespace rbBible.Tests
     public sealed class App : IDisposable
     {
         public readonly torleVel.rbBible Form;
+        public readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
+        readonly Timer messageWatch = new Timer { Interval = 50 };
+
+        public static readonly string Dir = System.IO.Path.GetDirectoryName(typeof(torleVel.rbBible).Assembly.Location);
 
         public App()
         {
+            // Notes and closes each message box the program shows, on whichever thread it runs.
+            messageWatch.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                {
+                    Messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                    box.BeginInvoke(new MethodInvoker(box.Close));
+                }
+            };
+            messageWatch.Start();
             Form = Program.Start();
             Form.Show();
             Application.DoEvents();
+        }
+
+        public void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 1000 && !done(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
         }
 
         public T Get<T>(string field)
@@ -81,6 +104,7 @@ namespace rbBible.Tests
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
+            messageWatch.Stop();
             if (!Form.IsDisposed)
             {
                 Form.CloseConnection();
