@@ -129,8 +129,8 @@ namespace torleVel
             { fb = Common.Instance.FontBrush;  rb = Common.Instance.Pen2; }
             else {fb = Common.Instance.BookBrushWhite; rb = Common.Instance.HighTextPenWhite; }
             
-            String txt = Common.Instance.TruncateOneLine(g, Title.ToString(), Common.Instance.Font,
-                (Rect.Width - -6 * ScreenFactor));
+            String txt = Common.Instance.TruncateOneLine(g, Title.ToString(), Common.Instance.BookFont,
+                (Rect.Width - 10 - 16 * ScreenFactor));
             // The title's measured height places the chapter line directly below it, whatever
             // height the title font has.
             System.Drawing.Size stringSize1 = g.MeasureString(txt, Common.Instance.BookFont).ToSize();
@@ -164,7 +164,8 @@ namespace torleVel
             new Point(right_pos, item_mid_lb)});
 
             // The separator runs along the row's top edge from x = 0, not from Rect.Left.
-            g.DrawLine(new Pen(Color.FromArgb(168, 171, 173)), 0,
+            using (Pen separator = new Pen(Color.FromArgb(168, 171, 173)))
+                g.DrawLine(separator, 0,
                                 Rect.Top, Rect.Width, Rect.Top);
 
         }

@@ -241,7 +241,9 @@ namespace torleVel
 		protected override void Dispose(bool disposing)
 		{
 			CleanupBackBuffer();
+			if (kineticScrollAnimation != null) kineticScrollAnimation.Dispose();
 			kineticScrollAnimation = null;
+			if (brushScrollPosition != null) brushScrollPosition.Dispose();
 			brushScrollPosition = null;
             RightArrow = null;
             if (SelectionBitmap != null)
@@ -466,14 +468,15 @@ namespace torleVel
 						if (SelectedItem != null)
 						{
 							SelectedItem.IsActive = false;
-							// Clearing ItemClicked makes the next OnPaint open the newly selected
-							// item.
-							ItemClicked = false;
 						}
+						// Clearing ItemClicked makes the next OnPaint open the newly selected
+						// item, also after Reset has cleared the selection.
+						ItemClicked = false;
 						item.IsActive = true;
 						// This stores the item's ID, not its list position.
 						SelectedIndex = item.ID;							
 						SelectedItem = item;
+						OnSelectedIndexChanged(EventArgs.Empty);
                     }
 					kineticScrollRate = 0;
 				}

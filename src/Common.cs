@@ -93,7 +93,7 @@ namespace torleVel
             }
 
             // Draw text
-            string displayText = Common.Instance.TruncateOneLine(g, ((object)Title).ToString(), Common.Instance.Font, Rect.Width - -6 * ScreenFactor);
+            string displayText = Common.Instance.TruncateOneLine(g, ((object)Title).ToString(), Common.Instance.BookFont, Rect.Width - 10 - 16 * ScreenFactor);
             Size dim = g.MeasureString(displayText, Common.Instance.BookFont).ToSize();
             g.DrawString(displayText, Common.Instance.BookFont, brush, Rect.Left + 8 * ScreenFactor,
                Rect.Top + 3 * ScreenFactor);
@@ -114,7 +114,8 @@ namespace torleVel
             g.DrawLines(p, new Point[] { new Point(xPos, topPos), new Point(xPos2, yPos), new Point(xPos, bottomPos) });
 
             // Bottom border
-            g.DrawLine(new Pen(Color.FromArgb(255, 168, 171, 173)), 0, Rect.Bottom, Rect.Width, Rect.Bottom);
+            using (Pen border = new Pen(Color.FromArgb(255, 168, 171, 173)))
+                g.DrawLine(border, 0, Rect.Bottom, Rect.Width, Rect.Bottom);
 
         }
     }
@@ -204,7 +205,7 @@ namespace torleVel
             }
 
             // Draw text
-            string displayText = Common.Instance.TruncateOneLine(g, ((object)Title).ToString(), Common.Instance.Font, Rect.Width - -6 * ScreenFactor);
+            string displayText = Common.Instance.TruncateOneLine(g, ((object)Title).ToString(), Common.Instance.BookFont, Rect.Width - 10 - 16 * ScreenFactor);
             Size dim = g.MeasureString(displayText, Common.Instance.BookFont).ToSize();
             g.DrawString(displayText, Common.Instance.BookFont, brush, Rect.Left + 8 * ScreenFactor,
                Rect.Top + 3 * ScreenFactor);
@@ -224,7 +225,8 @@ namespace torleVel
             g.DrawLines(p, new Point[] { new Point(xPos, topPos), new Point(xPos2, yPos), new Point(xPos, bottomPos) });
 
             // Bottom border
-            g.DrawLine(new Pen(Color.FromArgb(255, 168, 171, 173)), 0, Rect.Bottom, Rect.Width, Rect.Bottom);
+            using (Pen border = new Pen(Color.FromArgb(255, 168, 171, 173)))
+                g.DrawLine(border, 0, Rect.Bottom, Rect.Width, Rect.Bottom);
 
         }
     }

@@ -261,14 +261,14 @@ namespace torleVel
         private void CreateBackBuffer()
         {
             CleanupBackBuffer();
-            m_backBufferBitmap = new Bitmap(ClientSize.Width, ClientSize.Height);
+            m_backBufferBitmap = new Bitmap(Math.Max(ClientSize.Width, 1), Math.Max(ClientSize.Height, 1));
             m_backBuffer = Graphics.FromImage(m_backBufferBitmap);
         }
 
         /// <summary>
         /// Hitting either end also zeroes velocity so a glide stops there. The lowest offset is
         /// rows minus visible space: 20 rows of 40 is 800, and a 300 high control with a 30 header
-        /// leaves 300 - 70 = 230, so the offset stops at 570.
+        /// leaves 300 - 70 = 230, so the offset stops at 570. A list shorter than the space stays at 0.
         /// </summary>
         private void ClipScrollPosition()
         {
@@ -279,7 +279,7 @@ namespace torleVel
             }
             else if (m_yOffset > m_items.Count * m_itemHeight - (Bounds.Height - (ItemHeight + Common.Instance.HeaderHeight)))
             {
-                m_yOffset = m_items.Count * m_itemHeight - (Bounds.Height - (ItemHeight + Common.Instance.HeaderHeight));
+                m_yOffset = Math.Max(0, m_items.Count * m_itemHeight - (Bounds.Height - (ItemHeight + Common.Instance.HeaderHeight)));
                 m_velocity = 0;
             }
         }

@@ -105,8 +105,8 @@ namespace torleVel
 		{
 			get
 			{
-				// Counts ItemHeight only, without the separator pixel per item.
-				return allTextItems.Count * ItemHeight; 
+				// Counts ItemHeight and the separator pixel of each item, as DrawItems lays them out.
+				return allTextItems.Count * (ItemHeight + LineHeight); 
 			}
 		}
 
@@ -166,7 +166,9 @@ namespace torleVel
 		protected override void Dispose(bool disposing)
 		{
 			CleanupBackBuffer();
+			if (kineticScrollAnimation != null) kineticScrollAnimation.Dispose();
 			kineticScrollAnimation = null;
+			if (brushScrollPosition != null) brushScrollPosition.Dispose();
 			brushScrollPosition = null;
 
 			RightArrow = null;
@@ -197,7 +199,7 @@ namespace torleVel
 		private void UpdateBackBuffer()
 		{
 			CleanupBackBuffer();
-			bmpBackBuffer = new Bitmap(ClientSize.Width, ClientSize.Height);
+			bmpBackBuffer = new Bitmap(Math.Max(ClientSize.Width, 1), Math.Max(ClientSize.Height, 1));
 		}
 
 
@@ -268,6 +270,9 @@ namespace torleVel
 
 						g.DrawString(textItem.Content, mainTextFont, textBrushL, boundsDrawing, alignment);
 						g.DrawString(textItem.BookTitle + " " + textItem.ChapterID + ":" + textItem.ID, moduleFont, textBrushL, boundsModule, alignment);
+						blackPen.Dispose();
+						aBrush.Dispose();
+						aBrushD.Dispose();
 					}
 					else
 					{
@@ -284,7 +289,8 @@ namespace torleVel
 				// aligned with GetItemAt.
 				modifiedYAddress = modifiedYAddress + ItemHeight;
 
-				g.DrawLine(new Pen(Color.FromArgb(168, 171, 173)), 0, modifiedYAddress, border_width, modifiedYAddress);
+				using (Pen separatorPen = new Pen(Color.FromArgb(168, 171, 173)))
+					g.DrawLine(separatorPen, 0, modifiedYAddress, border_width, modifiedYAddress);
 
 				modifiedYAddress = modifiedYAddress + 1;
 			}
@@ -293,6 +299,11 @@ namespace torleVel
 			if (bitmapSelectedImage != null)
 				bitmapSelectedImage = null;
 
+			mainTextFont.Dispose();
+			moduleFont.Dispose();
+			textBrushD.Dispose();
+			textBrushL.Dispose();
+			alignment.Dispose();
 		}
 
 		protected virtual void OnSelectedIndexChanged(EventArgs e)
@@ -304,8 +315,8 @@ namespace torleVel
 		{
 			int scrollMinHeight = parentBaseHeight - 2;
 
-			// With 10 items (1100) and parentBaseHeight 400, the thumb is 398*398/1100 = 144 px
-			// tall. At scrollPosition -550 its top sits at 1 + 199 = 200.
+			// With 10 items (1110) and parentBaseHeight 400, the thumb is 398*398/1110 = 143 px
+			// tall. At scrollPosition -555 its top sits at 1 + 199 = 200.
 			float postionRate = (TotalListHeight == 0) ? (0) : Math.Min(1, ((float)-scrollPosition / (float)TotalListHeight));
 			float sizeRate = (TotalListHeight == 0) ? (1) : Math.Min(1, ((float)scrollMinHeight / (float)TotalListHeight));
 
@@ -449,6 +460,7 @@ namespace torleVel
 						// SelectedIndex receives the item's ID, not its position in Items.
 						SelectedIndex = item.ID;
 						SelectedItem = item;
+						OnSelectedIndexChanged(EventArgs.Empty);
 					}
 
 					kineticScrollRate = 0f;

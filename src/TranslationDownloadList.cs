@@ -191,7 +191,9 @@ namespace torleVel
         protected override void Dispose(bool disposing)
         {
             CleanupBackBuffer();
+            if (kineticScrollAnimation != null) kineticScrollAnimation.Dispose();
             kineticScrollAnimation = null;
+            if (brushScrollPosition != null) brushScrollPosition.Dispose();
             brushScrollPosition = null;
             RightArrow = null;
             // SelectionBitmap is disposed here, so the bitmap given to it must not be used
@@ -318,11 +320,13 @@ namespace torleVel
             if (hit != null)
             {
                 // Clearing ItemClicked lets the next OnPaint send the notification, even when the
-                // same row is tapped again.
-                if (SelectedItem != null) { SelectedItem.IsActive = false; this.ItemClicked = false; }
+                // same row is tapped again or Reset has cleared the selection.
+                if (SelectedItem != null) { SelectedItem.IsActive = false; }
+                this.ItemClicked = false;
                 hit.IsActive = true;
                 SelectedIndex = hit.Code;
                 SelectedItem = hit;
+                OnSelectedIndexChanged(EventArgs.Empty);
             }
             // Prevent issue where the mouse capture is lost
             this.Capture = false;

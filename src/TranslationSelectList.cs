@@ -235,8 +235,10 @@ namespace torleVel
         protected override void Dispose(bool disposing)
         {
             this.CleanupBackBuffer();
+            if (this.kineticScrollAnimation != null) this.kineticScrollAnimation.Dispose();
             this.kineticScrollAnimation = null;
 
+            if (this.brushScrollPosition != null) this.brushScrollPosition.Dispose();
             this.brushScrollPosition = null;
 
             this.RightArrow = null;
@@ -378,14 +380,15 @@ namespace torleVel
                 if (this.SelectedItem != null)
                 {
                     this.SelectedItem.IsActive = false;
-                    // Clearing ItemClicked lets the next OnPaint report the new selection, even
-                    // when the same item is tapped again.
-                    ItemClicked = false;
                 }
+                // Clearing ItemClicked lets the next OnPaint report the new selection, even
+                // when the same item is tapped again or Reset has cleared the selection.
+                ItemClicked = false;
                 Item.IsActive = true;
                 // SelectedIndex holds the translation's Code, not a position in the list.
                 this.SelectedIndex = Item.Code;
                 this.SelectedItem = Item;
+                OnSelectedIndexChanged(EventArgs.Empty);
 
             }
 

@@ -45,6 +45,13 @@ namespace rbBible.Tests
                 app.TapBook(0);
                 Assert.NotEqual("Genesis - [KJV]", app.Title);
                 Assert.EndsWith(" - [KJV]", app.Title);
+
+                // A tap after Reset still opens the book.
+                app.Tap("books_lnk");
+                App.Settle();
+                books.Reset(true);
+                app.TapBook(1);
+                Assert.Equal("Exodus - [KJV]", app.Title);
             }
         }
 

@@ -78,6 +78,16 @@ namespace rbBible.Tests
 
         public void Tap(string field) { Tap(Get<Control>(field), 5, 5); }
 
+        /// <summary>Runs the message loop for half a second, so that a list's momentum runs out.</summary>
+        public static void Settle()
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
         static void Invoke(Control control, string method, MouseEventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
@@ -98,7 +108,7 @@ namespace rbBible.Tests
 
         public void Dispose()
         {
-            // Lets a list's momentum run out: its timer outlives a disposed list.
+            // Lets a list's momentum run out before the form goes.
             for (int i = 0; i < 50; i++)
             {
                 Application.DoEvents();

@@ -48,13 +48,35 @@ namespace rbBible.Tests
             using (App app = new App())
             {
                 Search(app, "God said");
-                App.Tap(app.Get<SearchListBox>("_mySearchResults"), 50, 10);
+                SearchListBox results = app.Get<SearchListBox>("_mySearchResults");
+                int changes = 0;
+                results.SelectedIndexChanged += (s, e) => changes++;
+                App.Tap(results, 50, 10);
+                Assert.Equal(1, changes);
                 Assert.Equal("Genesis 1 - [KJV]", app.Title);
                 Assert.StartsWith("1 In the beginning", app.Get<RBTextWebBrowser>("_myVersesBrowser").Text);
 
                 app.Tap("back_lnk");
                 Assert.Equal("Genesis - [KJV]", app.Title);
                 Assert.Equal("Chapter range [1 - 50]", app.Get<Label>("verseRangeLabel").Text);
+            }
+        }
+
+        [Fact]
+        public void SearchResults_ScrollDownToTheLastOfManyRows()
+        {
+            using (App app = new App())
+            {
+                Search(app, "God said");
+                SearchListBox results = app.Get<SearchListBox>("_mySearchResults");
+                for (int chapter = 1; chapter <= 150; chapter++)
+                    results.AddItem(new Text(1, "Praise ye the LORD.", chapter, 19, "Psalm"));
+                for (int i = 0; i < 40; i++)
+                    App.Drag(results, 50, 600, 100);
+                App.Settle();
+                // At the end of the list its last row lies a row above the bottom of the view.
+                App.Tap(results, 50, results.parentBaseHeight - 170);
+                Assert.Equal("Psalm 150 - [KJV]", app.Title);
             }
         }
 
