@@ -96,6 +96,10 @@ namespace torleVel
             kineticScrollAnimation = new Timer();
             kineticScrollAnimation.Interval = 10;
             kineticScrollAnimation.Tick += new EventHandler(KineticScrollAnimation_Tick);
+            using (Graphics g = this.CreateGraphics())
+            {
+                this.dpiY = g.DpiY;
+            }
         }
 
         protected int TotalListHeight
@@ -139,7 +143,9 @@ namespace torleVel
         protected override void Dispose(bool disposing)
         {
             CleanupBackBuffer();
+            if (this.kineticScrollAnimation != null) this.kineticScrollAnimation.Dispose();
             this.kineticScrollAnimation = null;
+            if (this.brushScrollPosition != null) this.brushScrollPosition.Dispose();
             this.brushScrollPosition = null;
             base.Dispose(disposing);            
         }
@@ -171,7 +177,7 @@ namespace torleVel
         private void UpdateBackBuffer()
         {
             CleanupBackBuffer();
-            this.bmpBackBuffer = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);	
+            this.bmpBackBuffer = new Bitmap(Math.Max(this.ClientSize.Width, 1), Math.Max(this.ClientSize.Height, 1));	
         }
         private void DrawItems(Graphics g)
         {
@@ -196,7 +202,8 @@ namespace torleVel
                 {
                     Rectangle rect = new Rectangle(4, top1, base.ClientSize.Width, height);
                     Rectangle clipRectText = new Rectangle(12, top1 + 15, base.ClientSize.Width - 25, height);
-                    g.Clip = new Region(rect);                    
+                    using (Region clip = new Region(rect))
+                        g.Clip = clip;
                     g.DrawString(item.Content,font1, textGray, clipRectText, sFormat);
                     g.ResetClip();
                     top1 += height;
@@ -205,6 +212,9 @@ namespace torleVel
             }
             TotalListHeight = numofitemheight;
             Debug.WriteLine ("DrawItems - TotalHeight: " + TotalListHeight);
+            font1.Dispose();
+            textGray.Dispose();
+            sFormat.Dispose();
         }
         private void DrawSingleItem(Graphics g)
         {

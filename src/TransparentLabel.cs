@@ -91,7 +91,9 @@ namespace torleVel
                 g.DrawString(this.Text, F, brushBlack, 16, 18);
 
             }                
-			g.Dispose();
+			F.Dispose();
+			brushBlack.Dispose();
+			base.OnPaint(e);
 		}
 		public override string Text
 		{

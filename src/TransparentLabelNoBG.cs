@@ -78,8 +78,6 @@ namespace torleVel
 
                 g.DrawString(Text, InputFont, InputFontBrush, LabelLoc.X, LabelLoc.Y);
             }
-
-            g.Dispose();
         }
 
         public override string Text

@@ -94,7 +94,7 @@ namespace torleVel
                 g.DrawImage(this.LabelBackground, dest, src, GraphicsUnit.Pixel);
 
 
-                g.DrawString(this.Text, this.InputFont, this.InputFontBrush, x +this.LabelLoc.X, y+ this.LabelLoc.Y);
+                g.DrawString(this.Text, this.InputFont, this.InputFontBrush, x, y);
 
 
             }
@@ -110,7 +110,6 @@ namespace torleVel
                 g.DrawString(this.Text, this.InputFont, this.InputFontBrush, (float)this.LabelLoc.X, (float)this.LabelLoc.Y);
 
             }                
-			g.Dispose();
 		}
 		public override string Text
 		{
