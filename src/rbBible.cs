@@ -156,7 +156,7 @@ namespace torleVel
 		}
 
 		public void UpdateProgressBarLabel(object sender, EventArgs e) {
-			int percentCompleted = (int)(Math.Ceiling((double)dlProgressBar.Value / (double)maxVal * 100));
+			int percentCompleted = maxVal > 0 ? (int)(Math.Ceiling((double)dlProgressBar.Value / (double)maxVal * 100)) : 0;
 			progressBarLabel.Text = "Downloading: " + percentCompleted;
 			progressBarLabel.Text = progressBarLabel.Text + "% Completed";
 			progressBarLabel.Text = progressBarLabel.Text + "\nDo not exit application";
@@ -166,7 +166,7 @@ namespace torleVel
 		}
 		public void UpdateProgressValue(object sender, EventArgs e) {
 			// Called through Invoke so that it runs on the UI thread
-			dlProgressBar.Value = pbVal;
+			dlProgressBar.Value = Math.Min(pbVal, dlProgressBar.Maximum);
 			                
 			Application.DoEvents();
 		}
@@ -223,6 +223,7 @@ namespace torleVel
 						newBible.m_req.BeginGetResponse(new System.AsyncCallback(newBible.ResponseReceived), null);		
 					}
 				} catch (Exception exc) {
+					newBible.DownloadFailed(null, EventArgs.Empty);
 				}
 			}
 		}
@@ -237,14 +238,13 @@ namespace torleVel
 				m_req.Credentials = System.Net.CredentialCache.DefaultCredentials;
 				m_resp = (HttpWebResponse)m_req.EndGetResponse(res);
 			} catch (WebException err) {
-				Download_LOCKED = false;
-				MessageBox.Show("Could not download file", "Error");
+				this.Invoke(new EventHandler(DownloadFailed));
 				return;
 			}
 
 			dataBuffer = new byte[DataBlockSize];
 			long imageSize = m_resp.ContentLength;
-			maxVal = (int)imageSize;
+			maxVal = (int)Math.Max(imageSize, 0);
 			pbVal = 0;
 			dlProgressBar.Invoke(new EventHandler(SetProgressMax)) ;
 
@@ -254,21 +254,39 @@ namespace torleVel
 				BeginRead(dataBuffer, 0, DataBlockSize , new System.AsyncCallback(OnDataRead), this);
 		}
 		private void OnDataRead(IAsyncResult res) {
-			int iSize =	m_resp.GetResponseStream().EndRead(res);
-			m_fs.Write(dataBuffer, 0, iSize);
-			pbVal += iSize;
-			dlProgressBar.Invoke(new EventHandler(UpdateProgressValue)) ;
+			try {
+				int iSize =	m_resp.GetResponseStream().EndRead(res);
+				m_fs.Write(dataBuffer, 0, iSize);
+				pbVal += iSize;
+				dlProgressBar.Invoke(new EventHandler(UpdateProgressValue)) ;
 
-			if (iSize > 0) {
-				m_resp.GetResponseStream().
-					BeginRead(dataBuffer, 0, DataBlockSize , new System.AsyncCallback(OnDataRead), this);
-			}
-			else {
-				m_fs.Close();
-				m_fs = null;
-				this.Invoke(new EventHandler(AllDone));
+				if (iSize > 0) {
+					m_resp.GetResponseStream().
+						BeginRead(dataBuffer, 0, DataBlockSize , new System.AsyncCallback(OnDataRead), this);
+				}
+				else {
+					m_fs.Close();
+					m_fs = null;
+					m_resp.Close();
+					this.Invoke(new EventHandler(AllDone));
+				}
+			} catch (Exception exc) {
+				this.Invoke(new EventHandler(DownloadFailed));
 			}
 		}		
+		private void DownloadFailed(object sender, EventArgs e) {
+			// Runs on the UI thread: drops the partial file, then frees the download for another try.
+			if (m_fs != null) {
+				m_fs.Close();
+				m_fs = null;
+				File.Delete(App_LOCAL_PATH + "/DBs/" + BookDownloading.Filename);
+			}
+			if (m_resp != null) m_resp.Close();
+			Cursor.Current = Cursors.Default;
+			_myProgressTimer.Enabled = false;
+			Download_LOCKED = false;
+			MessageBox.Show("Could not download file", "Error");
+		}
 		private void AllDone(object sender, EventArgs e) {
 			Cursor.Current = Cursors.Default;
 			Cursor.Current = Cursors.Default;
@@ -457,7 +475,7 @@ namespace torleVel
 					dr.Close();
 					cmd.Dispose();
 				} catch (Exception exc) {
-
+					MessageBox.Show("Exception: " + exc.Message);
 				} finally {
 				}
 				if (myCounter > 0) {
@@ -1102,7 +1120,7 @@ namespace torleVel
 				cmd.Dispose();
 				Cursor.Current = Cursors.Default;
 			} catch (Exception exc) {
-
+				MessageBox.Show("Exception: " + exc.Message);
 			}
 			if (_myVersesBrowser != null) {
 				_myVersesBrowser.Visible = true;

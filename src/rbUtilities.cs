@@ -18,9 +18,10 @@ namespace torleVel
             String x = "";
             try
             {
-                com.talmeren.www.torleVel_WM_Service trans = new com.talmeren.www.torleVel_WM_Service();
-                x = trans.fileFullPath(xmlfile);
-                trans.Dispose();
+                using (com.talmeren.www.torleVel_WM_Service trans = new com.talmeren.www.torleVel_WM_Service())
+                {
+                    x = trans.fileFullPath(xmlfile);
+                }
             }
             catch (System.Exception Ex)
             {
@@ -37,12 +38,13 @@ namespace torleVel
             {
                 try
                 {
-                    com.talmeren.www.torleVel_WM_Service trans = new com.talmeren.www.torleVel_WM_Service();
-                    Book_Node = trans.getRBBibleWebXmlFileCache(xmlfile);
-                    XmlDocument bibleDoc = new XmlDocument();
-                    bibleDoc.AppendChild(bibleDoc.ImportNode(Book_Node, true));
-                    Chapter_Nodes = bibleDoc.SelectNodes(xPath);
-                    trans.Dispose();
+                    using (com.talmeren.www.torleVel_WM_Service trans = new com.talmeren.www.torleVel_WM_Service())
+                    {
+                        Book_Node = trans.getRBBibleWebXmlFileCache(xmlfile);
+                        XmlDocument bibleDoc = new XmlDocument();
+                        bibleDoc.AppendChild(bibleDoc.ImportNode(Book_Node, true));
+                        Chapter_Nodes = bibleDoc.SelectNodes(xPath);
+                    }
                 }
                 catch (System.Exception Ex)
                 {

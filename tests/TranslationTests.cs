@@ -101,6 +101,9 @@ namespace rbBible.Tests
                 TranslationDownloadList list = OpenDownloads(app);
                 Tap(app, list, "KJV");
                 Assert.Equal("Database already exists!", app.Messages.Last());
+                list.Reset(true);
+                Tap(app, list, "KJV");
+                Assert.Equal(new[] { "Database already exists!", "Database already exists!" }, app.Messages);
                 Tap(app, list, "WEB");
                 Assert.Equal("Could not download file", app.Messages.Last());
                 Assert.False(File.Exists(Path.Combine(App.Dir, "DBs", "wm_web.sdf")));
@@ -114,6 +117,53 @@ namespace rbBible.Tests
             }
         }
 
+        /// <summary>Answers the next request with the given bytes, then closes the connection, or resets it.</summary>
+        static void AnswerOnce(byte[] answer, bool reset)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            new System.Threading.Thread(() =>
+            {
+                using (Socket client = listener.AcceptSocket())
+                {
+                    byte[] request = new byte[4096];
+                    string head = "";
+                    while (!head.Contains("\r\n\r\n"))
+                        head += System.Text.Encoding.ASCII.GetString(request, 0, client.Receive(request));
+                    client.Send(answer);
+                    System.Threading.Thread.Sleep(500);
+                    if (reset)
+                        client.LingerState = new LingerOption(true, 0);
+                    else
+                        client.Shutdown(SocketShutdown.Send);
+                }
+                listener.Stop();
+            }) { IsBackground = true }.Start();
+        }
+
+        [Fact]
+        public void Download_SurvivesAnAnswerWithNoLengthAndABrokenConnection()
+        {
+            byte[] file = File.ReadAllBytes(Path.Combine(server.Downloads, "wm_asv.sdf"));
+            using (App app = new App())
+            {
+                TranslationDownloadList list = OpenDownloads(app);
+                AnswerOnce(System.Text.Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\n\r\n").Concat(file).ToArray(), false);
+                Tap(app, list, "ASV");
+                Assert.Equal("Download Completed!", app.Messages.Last());
+                Assert.Equal(file, File.ReadAllBytes(asv));
+
+                File.Delete(asv);
+                AnswerOnce(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 1000000\r\n\r\n").Concat(new byte[100000]).ToArray(), true);
+                Tap(app, list, "ASV");
+                Assert.Equal("Could not download file", app.Messages.Last());
+                Assert.False(File.Exists(asv));
+                Tap(app, list, "KJV");
+                Assert.Equal("Database already exists!", app.Messages.Last());
+            }
+        }
+
         [Fact]
         public void SelectTranslation_SavesTheChoiceAndReadsFromIt()
         {
@@ -124,6 +174,13 @@ namespace rbBible.Tests
                 App.Tap(app.Get<Panel>("MainSettingsPnl").Controls.OfType<RBButton>().Single(b => b.Text == "Select Translation"), 5, 5);
                 TranslationSelectList list = app.Get<TranslationSelectList>("_myTranslationSelectList");
                 Assert.Equal(new[] { "ASV", "KJV" }, list.Items.Select(b => b.Code).OrderBy(c => c));
+                App.Tap(list, 50, list.Items.FindIndex(b => b.Code == "KJV") * list.ListItemHeight + 10);
+                Assert.Equal("Books - [KJV]", app.Title);
+
+                // A tap after Reset is still taken.
+                app.Tap("settings_lnk");
+                App.Tap(app.Get<Panel>("MainSettingsPnl").Controls.OfType<RBButton>().Single(b => b.Text == "Select Translation"), 5, 5);
+                list.Reset(true);
                 App.Tap(list, 50, list.Items.FindIndex(b => b.Code == "ASV") * list.ListItemHeight + 10);
                 Assert.Equal("Books - [ASV]", app.Title);
                 XmlDocument saved = new XmlDocument();
