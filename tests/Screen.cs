@@ -109,11 +109,7 @@ namespace rbBible.Tests
         public void Dispose()
         {
             // Lets a list's momentum run out before the form goes.
-            for (int i = 0; i < 50; i++)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
+            Settle();
             messageWatch.Stop();
             if (!Form.IsDisposed)
             {
