@@ -1,369 +1,281 @@
 using System;
-using System.Windows.Forms;
-using System.Data.SqlServerCe;
 using System.Drawing;
 using Microsoft.WindowsCE.Forms;
-using System.Web.Services;
-using torleVel;
+using System.Windows.Forms;
+
 
 namespace torleVel
 {
-    /// <summary>
-    /// The information of a translation:
-    /// ID
-    /// Full Title of the translation
-    /// Code e.g. in NIV the code is 11C5 this is used in the db. But the original text file has the same number
-    /// Filename is retrived from the file that use the Code.txt. E.g. for Code 11C5 that file is in NewCC/11C5.txt
-    /// </summary>
-    public class BookTranslation
+    sealed class Common
     {
-        private int _ID;
-        private bool isActive = false;
-        private string _Title = "";
-        private string _Code = "";
-        private string _Filename = "";
-        private Rectangle rect;
 
-        /// <summary>
-        /// Constructor. Needs four elements in the sequence described in the class description
-        /// </summary>
-        /// <param name="id"></param>
-        /// <param name="code"></param>
-        /// <param name="title"></param>
-        /// <param name="filename"></param>
-        public BookTranslation(int id, string code, string title, string filename)
-        {
-            // The argument order is id, code, title, filename, with code before title.
-            Title = title;
-            Code = code;
-            ID = id;
-            Filename = filename;
-            // ScreenFactor is copied once. Later changes in Common do not affect existing rows.
-            ScreenFactor = Common.Instance.ScreenFactor;
-            // A full-area default, which a list replaces with the row's band before painting.
-            this.Rect = new Rectangle(0, 0, Common.Instance.bkRect.Width, Common.Instance.bkRect.Height - Common.Instance.FooterHeight);
-        }
+        public readonly static Common Instance = new Common();
 
+        public Color bgColor = Color.FromArgb(232, 232, 232);
+        public Color BackColor = Color.FromArgb(232, 232, 232);
+        public Color LabelColor = Color.FromArgb(232, 232, 232);
+        public SolidBrush BookBrush = new SolidBrush(Color.FromArgb(32, 32, 32));
+        public SolidBrush BookBrushWhite = new SolidBrush(Color.FromArgb(251, 251, 251));
 
-        public Rectangle Rect { get => rect; set => rect = value; }
-
-        public int ID
+        private Common()
         {
-            get { return _ID; }
-            set { _ID = value; }
-        }
-
-        public bool IsActive
-        {
-            get { return isActive; }
-            set { isActive = value; }
-        }
-
-        public int ScreenFactor { get; set; } = 0;
-
-        public string Title
-        {
-            get { return _Title; }
-            set { _Title = value; }
-        }
-        public string Code
-        {
-            get { return _Code; }
-            set { _Code = value; }
-        }
-        public string Filename
-        {
-            get { return _Filename; }
-            set { _Filename = value; }
-        }
-        public void DoPaint(Graphics g)
-        {
-            Brush brush;
-            Pen p;
-            // Active rows are painted over the highlight bands, so they use white text and arrow.
-            if (!IsActive)
+            BookItemHeight = 70;
+            HeaderHeight = 80;
+            FooterHeight = 60;
+            ScreenFactor = 1;
+            ScreenFactorSuffix = string.Empty;
+            ClientRectangle = Screen.PrimaryScreen.WorkingArea;
+            int maxResolution = Math.Max(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height);
+            if (maxResolution > 400)
             {
-                brush = Common.Instance.FontBrush;
-                p = Common.Instance.Pen2;
-            }
-            else
-            {
-                brush = Common.Instance.BookBrushWhite;
-                p = Common.Instance.HighTextPenWhite;
+                ScreenFactor = 2;
+                ScreenFactorSuffix = "2";
             }
 
-            // Draw text
-            string displayText = Common.Instance.TruncateOneLine(g, ((object)Title).ToString(), Common.Instance.BookFont, Rect.Width - 10 - 16 * ScreenFactor);
-            Size dim = g.MeasureString(displayText, Common.Instance.BookFont).ToSize();
-            g.DrawString(displayText, Common.Instance.BookFont, brush, Rect.Left + 8 * ScreenFactor,
-               Rect.Top + 3 * ScreenFactor);
-
-            // Draw text
-            displayText = Common.Instance.TruncateOneLine(g, (Code), Common.Instance.SubFont, Rect.Width - 10 - 16 * ScreenFactor);
-            // The code goes on a second line, below the measured title height plus 4 *
-            // ScreenFactor. With ScreenFactor 2 and width 480, it may take 480 - 10 - 32 = 438 px.
-            g.DrawString(displayText, Common.Instance.SubFont, brush, Rect.Left + 8 * ScreenFactor,
-                Rect.Top + dim.Height + 4 * ScreenFactor);
-
-            // Arrow
-            int xPos = Rect.Left + Rect.Width - 12 * ScreenFactor;
-            int xPos2 = (xPos + 4 * ScreenFactor);
-            int yPos = Rect.Top + (Rect.Height / 2);
-            int topPos = yPos - 4 * ScreenFactor;
-            int bottomPos = yPos + 4 * ScreenFactor;
-            g.DrawLines(p, new Point[] { new Point(xPos, topPos), new Point(xPos2, yPos), new Point(xPos, bottomPos) });
-
-            // Bottom border
-            using (Pen border = new Pen(Color.FromArgb(255, 168, 171, 173)))
-                g.DrawLine(border, 0, Rect.Bottom, Rect.Width, Rect.Bottom);
-
-        }
-    }
-
-    /// <summary>
-    /// The information of a book
-    /// ID
-    /// Full title of the translation
-    /// Code
-    /// Filename
-    /// DownloadURL, where to downlod the file
-    /// </summary>
-    public class BookDownload
-    {
-        private int _ID;
-        private bool isActive = false;
-        private string _Title = "";
-        private string _Code = "";
-        private string _Filename = "";
-        private string _DownloadURL = "";
-        private Rectangle rect;
-
-        public BookDownload(int id, string code, string title, string filename, string downloadurl)
-        {
-            Title = title;
-            Code = code;
-            ID = id;
-            Filename = filename;
-            DownloadURL = downloadurl;
-            // ScreenFactor is copied once. Later changes in Common do not reach this row.
-            ScreenFactor = Common.Instance.ScreenFactor;
-            // A full-area default. TranslationDownloadList sets the real row band on every paint.
-            Rect = new Rectangle(0, 0, Common.Instance.bkRect.Width, Common.Instance.bkRect.Height - Common.Instance.FooterHeight);
+            TouchDevice = SystemSettings.Platform == WinCEPlatform.PocketPC;
+            Font = new Font("Arial", 8.55f, FontStyle.Bold);
+            InputFont = new Font("Arial", 11.15f, FontStyle.Regular);
+            BookFont = new Font("Arial", 9.25f, FontStyle.Regular);
+            SubFont = new Font("Arial", 7.45f, FontStyle.Regular);
+            SmallFont = new Font("Arial", 7f, FontStyle.Regular);
+            FontBrush = new SolidBrush(SystemColors.WindowText);
+            InputFontBrush = new SolidBrush(Color.FromArgb(48, 48, 48));
+            GrayBrush = new SolidBrush(SystemColors.ScrollBar);
+           BackBrush = new SolidBrush(SystemColors.Window);
+            BackColorBrush = new SolidBrush(Color.FromArgb(232, 232, 232));
+            HighBrush = new SolidBrush(SystemColors.Highlight);
+            HighTextBrush = new SolidBrush(SystemColors.HighlightText);
+            BookHighlightBrushTop = new SolidBrush(Color.FromArgb(112, 112, 112));
+            BookHighlightBrushBottom = new SolidBrush(Color.FromArgb(40, 40, 40));
+            Pen = new Pen(Color.FromArgb(32, 32, 32), ScreenFactor);
+            Pen2 = new Pen(SystemColors.WindowText, 2 * ScreenFactor);
+            BookPen = new Pen(Color.FromArgb(168, 171, 173), ScreenFactor);
+            HighTextPenWhite = new Pen(Color.FromArgb(255, 255, 255), 2 * ScreenFactor);
+            HighTextPen2 = new Pen(Color.FromArgb(32, 32, 32), 2 * ScreenFactor);
         }
 
-        public Rectangle Rect { get => rect; set => rect = value; }
-
-        public int ID
-        {
-            get { return _ID; }
-            set { _ID = value; }
-        }
-
-        public bool IsActive
-        {
-            get { return isActive; }
-            set { isActive = value; }
-        }
-
-        public int ScreenFactor { get; set; } = 0;
-
-        public string Title
-        {
-            get { return _Title; }
-            set { _Title = value; }
-        }
-        public string Code
-        {
-            get { return _Code; }
-            set { _Code = value; }
-        }
-        public string Filename
-        {
-            get { return _Filename; }
-            set { _Filename = value; }
-        }
-        public string DownloadURL
-        {
-            get { return _DownloadURL; }
-            set { _DownloadURL = value; }
-        }
-
-        public void DoPaint(Graphics g)
-        {
-            Brush brush;
-            Pen p;
-            // Active rows are painted over the highlight bands, so they use white text and arrow.
-            if (!IsActive)
-            {
-                brush = Common.Instance.FontBrush;
-                p = Common.Instance.Pen2;
-            }
-            else
-            {
-                brush = Common.Instance.BookBrushWhite;
-                p = Common.Instance.HighTextPenWhite;
-            }
-
-            // Draw text
-            string displayText = Common.Instance.TruncateOneLine(g, ((object)Title).ToString(), Common.Instance.BookFont, Rect.Width - 10 - 16 * ScreenFactor);
-            Size dim = g.MeasureString(displayText, Common.Instance.BookFont).ToSize();
-            g.DrawString(displayText, Common.Instance.BookFont, brush, Rect.Left + 8 * ScreenFactor,
-               Rect.Top + 3 * ScreenFactor);
-
-            // Draw text
-            displayText = Common.Instance.TruncateOneLine(g, (Code), Common.Instance.SubFont, Rect.Width - 10 - 16 * ScreenFactor);
-            // The second line sits under the measured title height plus 4 * ScreenFactor.
-            g.DrawString(displayText, Common.Instance.SubFont, brush, Rect.Left + 8 * ScreenFactor,
-                Rect.Top + dim.Height + 4 * ScreenFactor);
-
-            // Arrow
-            int xPos = Rect.Left + Rect.Width - 12 * ScreenFactor;
-            int xPos2 = (xPos + 4 * ScreenFactor);
-            int yPos = Rect.Top + (Rect.Height / 2);
-            int topPos = yPos - 4 * ScreenFactor;
-            int bottomPos = yPos + 4 * ScreenFactor;
-            g.DrawLines(p, new Point[] { new Point(xPos, topPos), new Point(xPos2, yPos), new Point(xPos, bottomPos) });
-
-            // Bottom border
-            using (Pen border = new Pen(Color.FromArgb(255, 168, 171, 173)))
-                g.DrawLine(border, 0, Rect.Bottom, Rect.Width, Rect.Bottom);
-
-        }
-    }
-
-    /// <summary>
-    /// The information of a combo list. 
-    /// Title
-    /// Code
-    /// Filename
-    /// </summary>
-    public class BookCombo
-    {
-        private string _Title = "";
-        private string _Code = "";
-        private string _Filename = "";
-
-        public BookCombo() { }
-
-        public BookCombo(string title, string code, string filename)
-        {
-            Title = title;
-            Code = code;
-            Filename = filename;
-        }
-
-        public string Title
-        {
-            get { return _Title; }
-            set { _Title = value; }
-        }
-        public string Code
-        {
-            get { return _Code; }
-            set { _Code = value; }
-        }
-        public string Filename
-        {
-            get { return _Filename; }
-            set { _Filename = value; }
-        }
-    }
-
-    /// <summary>
-    /// The information of a chapter or a book. Since in the Roma Bible a book is just a super chapter.
-    /// isActive:: if it has been selected. Using .NET grid
-    /// ID::the db ID
-    /// SubItemCount:: the chapters in a book or the verses in a chapter
-    /// Title:: The name of the book or the chapter's name
-    /// Type::"Chapter" or "Book"
-    /// ParentID:: The db ID for a chapter's parent
-    /// </summary>
-    public class BookChapter
-    {
-        private bool isActive = false;
-        private int _ID;
-        private int _SubItemCount;
-        private string _Type = "";
-        private string _Title = "";
-
-        //if type is chapter then parentID is useless 
-        private int _ParentID;
-
-        public BookChapter()
-        {
-        }
-        public BookChapter(int id, string title, int subItemCount, string type, int parentID)
-        {
-            Title = title;
-            ID = id;
-            SubItemCount = subItemCount;
-            Type = type;
-            ParentID = parentID;
-        }
-
-        public bool IsActive
-        {
-            get { return isActive; }
-            set { isActive = value; }
-        }
-
-        public string Type
+        private Rectangle clientRectangle;
+        public Rectangle ClientRectangle
         {
             get
             {
-                return _Type;
+                return clientRectangle;
             }
             set
             {
-                _Type = value;
+                clientRectangle = value;
+                clientRectangle.Y = 0;
             }
         }
 
-        public string Title
+        private Rectangle _bkRect;
+        public Rectangle bkRect
         {
-            get { return _Title; }
-            set { _Title = value; }
+            get
+            {
+                return _bkRect;
+            }
+            set
+            {
+                _bkRect = value;
+                _bkRect.Y = 0;
+            }
         }
 
-        public int ID
+        private int _headerHeight;
+        public int HeaderHeight
         {
-            get { return _ID; }
-            set { _ID = value; }
+            get { return _headerHeight; }
+            set { _headerHeight = value; }
+        }
+        private int _footerHeight;
+        public int FooterHeight
+        {
+            get { return _footerHeight; }
+            set { _footerHeight = value; }
+        }
+        private int _bookItemHeight;
+        public int BookItemHeight
+        {
+            get { return _bookItemHeight; }
+            set { _bookItemHeight = value; }
+        }
+        private int _screenFactor;
+        public int ScreenFactor
+        {
+            get { return _screenFactor; }
+            set { _screenFactor = value; }
+        }
+        private bool _touchDevice;
+        public bool TouchDevice
+        {
+            get { return _touchDevice; }
+            set { _touchDevice = value; }
+        }
+        private string _screenFactorSuffix;
+        public string ScreenFactorSuffix
+        {
+            get { return _screenFactorSuffix; }
+            set { _screenFactorSuffix = value; }
+        }
+        private Bitmap _paintBitmap;
+        public Bitmap PaintBitmap
+        {
+            get { return _paintBitmap; }
+            set { _paintBitmap = value; }
+        }
+        private Graphics _paintGraphics;
+        public Graphics PaintGraphics
+        {
+            get { return _paintGraphics; }
+            set { _paintGraphics = value; }
+        }
+        private Bitmap _paintCopyBitmap;
+        public Bitmap PaintCopyBitmap
+        {
+            get { return _paintCopyBitmap; }
+            set { _paintCopyBitmap = value; }
+        }
+        private Graphics _paintCopyGraphics;
+        public Graphics PaintCopyGraphics
+        {
+            get { return _paintCopyGraphics; }
+            set { _paintCopyGraphics = value; }
+        }
+        private Font _font;
+        public Font Font
+        {
+            get { return _font; }
+            set { _font = value; }
+        }
+        private Font _inputFont;
+        public Font InputFont
+        {
+            get { return _inputFont; }
+            set { _inputFont = value; }
+        }
+        private Font _bookFont;
+        public Font BookFont
+        {
+            get { return _bookFont; }
+            set { _bookFont = value; }
+        }
+        private Font _subFont;
+        public Font SubFont
+        {
+            get { return _subFont; }
+            set { _subFont = value; }
+        }
+        private Font _smallFont;
+        public Font SmallFont
+        {
+            get { return _smallFont; }
+            set { _smallFont = value; }
+        }
+        private Brush _fontBrush;
+        public Brush FontBrush
+        {
+            get { return _fontBrush; }
+            set { _fontBrush = value; }
+        }
+        private Brush _inputFontBrush;
+        public Brush InputFontBrush
+        {
+            get { return _inputFontBrush; }
+            set { _inputFontBrush = value; }
+        }
+        private Brush _grayBrush;
+        public Brush GrayBrush
+        {
+            get { return _grayBrush; }
+            set { _grayBrush = value; }
+        }
+        private Brush _backBrush;
+        public Brush BackBrush
+        {
+            get { return _backBrush; }
+            set { _backBrush = value; }
+        }
+        private Brush _backColorBrush;
+        public Brush BackColorBrush
+        {
+            get { return _backColorBrush; }
+            set { _backColorBrush = value; }
+        }
+        private Brush _highBrush;
+        public Brush HighBrush
+        {
+            get { return _highBrush; }
+            set { _highBrush = value; }
+        }
+        private Brush _highTextBrush;
+        public Brush HighTextBrush
+        {
+            get { return _highTextBrush; }
+            set { _highTextBrush = value; }
+        }
+        private Brush _bookHighlightBrushTop;
+        public Brush BookHighlightBrushTop
+        {
+            get { return _bookHighlightBrushTop; }
+            set { _bookHighlightBrushTop = value; }
+        }
+        private Brush _bookHighlightBrushBottom;
+        public Brush BookHighlightBrushBottom
+        {
+            get { return _bookHighlightBrushBottom; }
+            set { _bookHighlightBrushBottom = value; }
+        }
+        private Pen _pen;
+        public Pen Pen
+        {
+            get { return _pen; }
+            set { _pen = value; }
+        }
+        private Pen _pen2;
+        public Pen Pen2
+        {
+            get { return _pen2; }
+            set { _pen2 = value; }
+        }
+        private Pen _bookPen;
+        public Pen BookPen
+        {
+            get { return _bookPen; }
+            set { _bookPen = value; }
+        }
+        private Pen _highTextPen2;
+        public Pen HighTextPen2
+        {
+            get { return _highTextPen2; }
+            set { _highTextPen2 = value; }
+        }
+        private Pen _highTextPenWhite;
+        public Pen HighTextPenWhite
+        {
+            get { return _highTextPenWhite; }
+            set { _highTextPenWhite = value; }
         }
 
-        public int SubItemCount
-        {
-            get { return _SubItemCount; }
-            set { _SubItemCount = value; }
-        }
 
-        public int ParentID
+        public string TruncateOneLine(Graphics g, string label, Font font, int totalWidth)
         {
-            get { return _ParentID; }
-            set { _ParentID = value; }
-        }
+            int lw = totalWidth;
+            SizeF size = g.MeasureString(label, font);
+            if (size.Width < lw) return label;
 
-        /// <summary>
-        /// Each Get method returns the matching property unchanged.
-        /// </summary>
-        public int GetID()
-        {
-            return ID;
-        }
-
-        public int GetSubItemCount()
-        {
-            return SubItemCount;
-        }
-
-        public string GetTitle()
-        {
-            return Title;
-        }
-
-        public int GetParentID()
-        {
-            return ParentID;
+            string modified;
+            lw -= (int)(g.MeasureString("...", font).Width + 0.5);
+            modified = label;
+            while (g.MeasureString(modified, font).Width > lw)
+            {
+                modified = modified.Substring(0, modified.Length - 1);
+            }
+            while (modified.Length > 1 && modified.EndsWith(" "))
+            {
+                modified = modified.Substring(0, modified.Length - 1);
+            }
+            return modified + "...";
         }
     }
 }
