@@ -93,13 +93,13 @@ namespace torleVel
             }
 
             // Draw text
-            string displayText = Common.Instance.TruncateOneLine(g, ((object)Title).ToString(), Common.Instance.BookFont, Rect.Width - 10 - 16 * ScreenFactor);
+            string displayText = Common.Instance.TruncateOneLine(g, Title, Common.Instance.BookFont, Rect.Width - 10 - 16 * ScreenFactor);
             Size dim = g.MeasureString(displayText, Common.Instance.BookFont).ToSize();
             g.DrawString(displayText, Common.Instance.BookFont, brush, Rect.Left + 8 * ScreenFactor,
                Rect.Top + 3 * ScreenFactor);
 
             // Draw text
-            displayText = Common.Instance.TruncateOneLine(g, (Code), Common.Instance.SubFont, Rect.Width - 10 - 16 * ScreenFactor);
+            displayText = Common.Instance.TruncateOneLine(g, Code, Common.Instance.SubFont, Rect.Width - 10 - 16 * ScreenFactor);
             // The code goes on a second line, below the measured title height plus 4 *
             // ScreenFactor. With ScreenFactor 2 and width 480, it may take 480 - 10 - 32 = 438 px.
             g.DrawString(displayText, Common.Instance.SubFont, brush, Rect.Left + 8 * ScreenFactor,
@@ -205,13 +205,13 @@ namespace torleVel
             }
 
             // Draw text
-            string displayText = Common.Instance.TruncateOneLine(g, ((object)Title).ToString(), Common.Instance.BookFont, Rect.Width - 10 - 16 * ScreenFactor);
+            string displayText = Common.Instance.TruncateOneLine(g, Title, Common.Instance.BookFont, Rect.Width - 10 - 16 * ScreenFactor);
             Size dim = g.MeasureString(displayText, Common.Instance.BookFont).ToSize();
             g.DrawString(displayText, Common.Instance.BookFont, brush, Rect.Left + 8 * ScreenFactor,
                Rect.Top + 3 * ScreenFactor);
 
             // Draw text
-            displayText = Common.Instance.TruncateOneLine(g, (Code), Common.Instance.SubFont, Rect.Width - 10 - 16 * ScreenFactor);
+            displayText = Common.Instance.TruncateOneLine(g, Code, Common.Instance.SubFont, Rect.Width - 10 - 16 * ScreenFactor);
             // The second line sits under the measured title height plus 4 * ScreenFactor.
             g.DrawString(displayText, Common.Instance.SubFont, brush, Rect.Left + 8 * ScreenFactor,
                 Rect.Top + dim.Height + 4 * ScreenFactor);

@@ -121,22 +121,22 @@ namespace torleVel
 
         public void DoPaint(Graphics g)
         {
-            Brush fb;
-            Pen rb;
+            Brush brush;
+            Pen pen;
             // An active row uses the white brush and pen so that the text and arrow show against
             // the highlight painted beneath it.
             if (!IsActive)
-            { fb = Common.Instance.FontBrush;  rb = Common.Instance.Pen2; }
-            else {fb = Common.Instance.BookBrushWhite; rb = Common.Instance.HighTextPenWhite; }
+            { brush = Common.Instance.FontBrush;  pen = Common.Instance.Pen2; }
+            else {brush = Common.Instance.BookBrushWhite; pen = Common.Instance.HighTextPenWhite; }
             
-            String txt = Common.Instance.TruncateOneLine(g, Title.ToString(), Common.Instance.BookFont,
+            String txt = Common.Instance.TruncateOneLine(g, Title, Common.Instance.BookFont,
                 (Rect.Width - 10 - 16 * ScreenFactor));
             // The title's measured height places the chapter line directly below it, whatever
             // height the title font has.
             System.Drawing.Size stringSize1 = g.MeasureString(txt, Common.Instance.BookFont).ToSize();
 
 
-            g.DrawString(txt, Common.Instance.BookFont, fb,
+            g.DrawString(txt, Common.Instance.BookFont, brush,
                 Rect.Left + 8 * ScreenFactor, Rect.Top + 3 * ScreenFactor);
 
             // The chapter line is truncated to Rect.Width - 10 - 16 * ScreenFactor. For example, a
@@ -144,7 +144,7 @@ namespace torleVel
             txt = Common.Instance.TruncateOneLine(g, SubItemCount + " chapters",
             Common.Instance.SubFont, (Rect.Width - 10 - 16 * ScreenFactor));
 
-            g.DrawString(txt, Common.Instance.SubFont, fb,
+            g.DrawString(txt, Common.Instance.SubFont, brush,
             (Rect.Left + 8 * ScreenFactor),
             (Rect.Top + stringSize1.Height + 4 * ScreenFactor));
 
@@ -158,7 +158,7 @@ namespace torleVel
             int item_mid_lt = item_mid - 4 * ScreenFactor;
             int item_mid_lb = item_mid + 4 * ScreenFactor;
 
-            g.DrawLines(rb, new Point[] {
+            g.DrawLines(pen, new Point[] {
             new Point(right_pos, item_mid_lt),
             new Point(right_point, item_mid),
             new Point(right_pos, item_mid_lb)});

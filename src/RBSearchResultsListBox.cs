@@ -317,8 +317,8 @@ namespace torleVel
 
 			// With 10 items (1110) and parentBaseHeight 400, the thumb is 398*398/1110 = 143 px
 			// tall. At scrollPosition -555 its top sits at 1 + 199 = 200.
-			float postionRate = (TotalListHeight == 0) ? (0) : Math.Min(1, ((float)-scrollPosition / (float)TotalListHeight));
-			float sizeRate = (TotalListHeight == 0) ? (1) : Math.Min(1, ((float)scrollMinHeight / (float)TotalListHeight));
+			float postionRate = (TotalListHeight == 0) ? (0) : Math.Min(1, ((float)-scrollPosition / TotalListHeight));
+			float sizeRate = (TotalListHeight == 0) ? (1) : Math.Min(1, ((float)scrollMinHeight / TotalListHeight));
 
 			int scrollTop = 1 + (int)Math.Round(scrollMinHeight * postionRate);
 			int height = (int)Math.Round(scrollMinHeight * sizeRate);

@@ -48,7 +48,7 @@ namespace torleVel
         {
 
 
-            DocumentText = item.Content.ToString();
+            DocumentText = item.Content;
         }
     }
 }

@@ -355,7 +355,7 @@ namespace torleVel
                 this.mouseIsDown = true;
                 this.mouseDownPosition = new Point(e.X, e.Y);
                 this.lastMousePosition = this.mouseDownPosition;
-                this.OLD_mouseDownPosition = (Point)lastMousePosition;
+                this.OLD_mouseDownPosition = lastMousePosition;
                 base.OnMouseDown(e);
             }
         }
@@ -471,7 +471,7 @@ namespace torleVel
                 {
                     ItemClicked = true;
 
-                    BookTranslation_SELECTED((BookTranslation)SelectedItem);
+                    BookTranslation_SELECTED(SelectedItem);
                 }
             }
 

@@ -76,7 +76,7 @@ namespace torleVel
             if (this.textAlign == TextAlign.Center)
             {
                 SizeF LabelTextSize = new SizeF();
-                LabelTextSize = e.Graphics.MeasureString(this.Text, this.InputFont); ;
+                LabelTextSize = e.Graphics.MeasureString(this.Text, this.InputFont);
 
                 float x = 0;
                 float y = 0;
@@ -107,7 +107,7 @@ namespace torleVel
                 // Finally Draw the background image at the specified destination using the specified portion of the image
                 g.DrawImage(this.LabelBackground, dest, src, GraphicsUnit.Pixel);
 
-                g.DrawString(this.Text, this.InputFont, this.InputFontBrush, (float)this.LabelLoc.X, (float)this.LabelLoc.Y);
+                g.DrawString(this.Text, this.InputFont, this.InputFontBrush, this.LabelLoc.X, this.LabelLoc.Y);
 
             }                
 		}

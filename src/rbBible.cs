@@ -156,7 +156,7 @@ namespace torleVel
 		}
 
 		public void UpdateProgressBarLabel(object sender, EventArgs e) {
-			int percentCompleted = maxVal > 0 ? (int)(Math.Ceiling((double)dlProgressBar.Value / (double)maxVal * 100)) : 0;
+			int percentCompleted = maxVal > 0 ? (int)(Math.Ceiling((double)dlProgressBar.Value / maxVal * 100)) : 0;
 			progressBarLabel.Text = "Downloading: " + percentCompleted;
 			progressBarLabel.Text = progressBarLabel.Text + "% Completed";
 			progressBarLabel.Text = progressBarLabel.Text + "\nDo not exit application";
@@ -191,7 +191,7 @@ namespace torleVel
 					bool bSkip = false;
 					try {
 						foreach (FileInfo fi in filesArray) {
-							if (fi.Name.ToString() == bkDownload.Filename.ToString()) {
+							if (fi.Name == bkDownload.Filename) {
 								bSkip = true;
 								MessageBox.Show("Database already exists!");
 								break;
@@ -305,7 +305,7 @@ namespace torleVel
 			try {
 				newBible.doc = null;
 				XmlDocument mydoc = new XmlDocument();
-				mydoc.Load(newBible.settingsXML_PATH.ToString());
+				mydoc.Load(newBible.settingsXML_PATH);
 				//Change XML Settings
 				string xpathSelectedBible = "//talmeren/settings/selectedbible/bible";
 				string xpathBibleToBeSaved = "//talmeren/settings/biblelist/bible[@shorttitle='" + BOOK_DB_CODE + "']";
@@ -317,12 +317,12 @@ namespace torleVel
 					element.SetAttribute("shorttitle", newSelection.Attributes["shorttitle"].Value);
 					element.SetAttribute("filename", newSelection.Attributes["filename"].Value);
 
-					mydoc.Save(newBible.settingsXML_PATH.ToString());
+					mydoc.Save(newBible.settingsXML_PATH);
 					mydoc = null;
 				}
 
 				newBible.settingsMsgLabel.Text = "Settings successfully saved";
-				loadXml(newBible.settingsXML_PATH.ToString());
+				loadXml(newBible.settingsXML_PATH);
 				Cursor.Current = Cursors.WaitCursor;
 				newBible.CloseConnection();
 				newBible.updateConnectionString();
@@ -338,7 +338,7 @@ namespace torleVel
 			newBible._myBooks.Visible = false;
 			newBible._myBooks.Hide();
 			hideAllPanel();
-			newBible.updateMainTitle(bk.Title.ToString() + " - " + newBible.CurrentTranslationCode);
+			newBible.updateMainTitle(bk.Title + " - " + newBible.CurrentTranslationCode);
 			LoadChapterSelect(bk);
 			newBible.verseRangeLabel.Text = "Chapter range [1 - " + bk.SubItemCount + "]";
 			newBible.TotalChapterRange = bk.SubItemCount;
@@ -353,7 +353,7 @@ namespace torleVel
 
 		private static void LoadChapterSelect(BookListItem bk) {
 			hideAllPanel();
-			newBible.updateMainTitle(bk.Title.ToString() + " - " + newBible.CurrentTranslationCode);
+			newBible.updateMainTitle(bk.Title + " - " + newBible.CurrentTranslationCode);
 			newBible.lastBookSELECTED = bk;
 			newBible.lastNavSpot = 2;
 			newBible.back_lnk.Visible = true;
@@ -364,7 +364,7 @@ namespace torleVel
 
 		public static void ChapterEvt_Clicked(BookListItem chptr, bool scrollReset) {
 			hideAllPanel();
-			newBible.updateMainTitle(chptr.Title.ToString() + " - " + newBible.CurrentTranslationCode);
+			newBible.updateMainTitle(chptr.Title + " - " + newBible.CurrentTranslationCode);
 			newBible.LoadVersesBrowser(chptr);
 			newBible.lastChapterSELECTED = chptr;
 			newBible.lastNavSpot = 3;
@@ -445,7 +445,7 @@ namespace torleVel
 				Cursor.Current = Cursors.WaitCursor;
 				if (_mySearchResults != null)
 					_mySearchResults.Clear();
-				string mySQLineQuery = mySimpleSearchSQL(queryString.ToString());
+				string mySQLineQuery = mySimpleSearchSQL(queryString);
 				string myQueryString = mySQLineQuery;
 				SqlCeDataReader dr = null;
 				int myCounter = 0;
@@ -506,7 +506,7 @@ namespace torleVel
 			string mySQL =
             "SELECT a.bookid, a.chapter, a.verse, a.content, b.book FROM bible a INNER JOIN books b ON a.bookid = b.id " + 
             "WHERE content LIKE @query";
-			return mySQL.ToString();
+			return mySQL;
 		}
 		private string mySearchSQL(string Query) {
 			Query = rbUtilities.StopWordsRemoval(Query);
@@ -568,7 +568,7 @@ namespace torleVel
 				}
 				doc = null;
 				XmlDocument mydoc = new XmlDocument();
-				mydoc.Load(settingsXML_PATH.ToString());
+				mydoc.Load(settingsXML_PATH);
 				//Change XML Settings
 				string xpathSelectedBible = "//talmeren/settings/selectedbible/bible";
 				string xpathBibleToBeSaved = "//talmeren/settings/biblelist/bible[@shorttitle='" + BOOK_DB_CODE + "']";
@@ -580,12 +580,12 @@ namespace torleVel
 					element.SetAttribute("shorttitle", newSelection.Attributes["shorttitle"].Value);
 					element.SetAttribute("filename", newSelection.Attributes["filename"].Value);
 
-					mydoc.Save(settingsXML_PATH.ToString());
+					mydoc.Save(settingsXML_PATH);
 					mydoc = null;
 				}
 
 				settingsMsgLabel.Text = "Settings successfully saved";
-				loadXml(settingsXML_PATH.ToString());
+				loadXml(settingsXML_PATH);
 				Cursor.Current = Cursors.WaitCursor;
 				CloseConnection();
 				updateConnectionString();
@@ -691,7 +691,7 @@ namespace torleVel
 			try {
 				int iCounter = 0;
 				foreach (FileInfo fi in filesArray) {
-					filenameTosearch = fi.Name.ToString();
+					filenameTosearch = fi.Name;
 					xpath = "/talmeren/settings/biblelist/bible[@filename='" + filenameTosearch + "']";
 					node = doc.SelectSingleNode(xpath);
 					if (node != null && !string.IsNullOrEmpty(node.Attributes["title"].Value)) {
@@ -749,8 +749,8 @@ namespace torleVel
 			btnManageBibleVersions.Bounds = new Rectangle(0, 0, widthMaxAvailable, heightMaxAvailable);
 			btnManageBibleVersions.Location = new Point(0, distY);
 			btnManageBibleVersions.ForeColor = Color.Gray;
-			btnManageBibleVersions.BackgroundImage = MakeBitmap((int)btnManageBibleVersions.Width, (int)btnManageBibleVersions.Height);
-			btnManageBibleVersions.PressedImage = MakeBitmapHighlight((int)btnManageBibleVersions.Width, (int)btnManageBibleVersions.Height);
+			btnManageBibleVersions.BackgroundImage = MakeBitmap(btnManageBibleVersions.Width, btnManageBibleVersions.Height);
+			btnManageBibleVersions.PressedImage = MakeBitmapHighlight(btnManageBibleVersions.Width, btnManageBibleVersions.Height);
 			btnManageBibleVersions.Text = "Select Translation";
 			btnManageBibleVersions.MouseUp += new MouseEventHandler(LoadTranslationSelection_MouseUp);
 
@@ -761,8 +761,8 @@ namespace torleVel
 			btnDownloadableBibles.Bounds = new Rectangle(0, 0, widthMaxAvailable, heightMaxAvailable);
 			btnDownloadableBibles.Location = new Point(0, distY);
 			btnDownloadableBibles.ForeColor = Color.Gray;
-			btnDownloadableBibles.BackgroundImage = MakeBitmap((int)btnDownloadableBibles.Width, (int)btnDownloadableBibles.Height);
-			btnDownloadableBibles.PressedImage = MakeBitmapHighlight((int)btnDownloadableBibles.Width, (int)btnDownloadableBibles.Height);
+			btnDownloadableBibles.BackgroundImage = MakeBitmap(btnDownloadableBibles.Width, btnDownloadableBibles.Height);
+			btnDownloadableBibles.PressedImage = MakeBitmapHighlight(btnDownloadableBibles.Width, btnDownloadableBibles.Height);
 			btnDownloadableBibles.Text = "Downloadable Translations";
 			btnDownloadableBibles.MouseUp += new MouseEventHandler(LoadTranslationDOWNLOAD_MouseUp);
 
@@ -773,8 +773,8 @@ namespace torleVel
 			btnInfoSection.Bounds = new Rectangle(0, 0, widthMaxAvailable, heightMaxAvailable);
 			btnInfoSection.Location = new Point(0, distY);
 			btnInfoSection.ForeColor = Color.Gray;
-			btnInfoSection.BackgroundImage = MakeBitmap((int)btnInfoSection.Width, (int)btnInfoSection.Height);
-			btnInfoSection.PressedImage = MakeBitmapHighlight((int)btnInfoSection.Width, (int)btnInfoSection.Height);
+			btnInfoSection.BackgroundImage = MakeBitmap(btnInfoSection.Width, btnInfoSection.Height);
+			btnInfoSection.PressedImage = MakeBitmapHighlight(btnInfoSection.Width, btnInfoSection.Height);
 			btnInfoSection.Text = "About rbBible";
 			btnInfoSection.MouseUp += new MouseEventHandler(infoBtn_MouseUp);
 
@@ -805,8 +805,8 @@ namespace torleVel
 			progressBarLabel.Text = "";
 			progressBarLabel.LabelBackground = MakeBitmap_PLAIN(rect.Width, 80);
 			progressBarLabel.Bounds = new Rectangle(0, 0, rect.Width - 10, 80);
-			progressBarLabel.Size = new Size(rect.Width - 10, (int)(80));
-			progressBarLabel.Location = new Point(10, (int)(340));
+			progressBarLabel.Size = new Size(rect.Width - 10, 80);
+			progressBarLabel.Location = new Point(10, 340);
 			progressBarLabel.Parent = TranslationDownloadSettingsPnl;
 			progressBarLabel.Visible = true;
 			progressBarLabel.BringToFront();
@@ -885,7 +885,7 @@ namespace torleVel
 					chapterNumber = chapterNumber > 0 ? chapterNumber : 1;
 					BookListItem chapter = new BookListItem(chapterNumber, lastBookSELECTED.Title + " " + chapterNumber, 0, "chapter", lastBookSELECTED.ID);
 					lastChapterSELECTED = chapter;
-					newBible.updateMainTitle(chapter.Title.ToString() + " - " + newBible.CurrentTranslationCode);
+					newBible.updateMainTitle(chapter.Title + " - " + newBible.CurrentTranslationCode);
 					newBible.LoadVersesBrowser(chapter);
 					newBible.lastChapterSELECTED = chapter;
 					newBible.lastNavSpot = 3;
@@ -1252,7 +1252,7 @@ namespace torleVel
 			availableTranslationList.Clear();
 			try {
 				foreach (FileInfo fi in filesArray) {
-					filenameTosearch = fi.Name.ToString();
+					filenameTosearch = fi.Name;
 					xpath = "/talmeren/settings/biblelist/bible[@filename='" + filenameTosearch + "']";
 					node = doc.SelectSingleNode(xpath);
 					if (node != null) {
@@ -1381,7 +1381,7 @@ namespace torleVel
 			settingsXML_PATH = App_LOCAL_PATH + "/Res/LocalData/" + settingsXML_FILE;
 			DB_PATH = App_LOCAL_PATH + "/DBs";
 
-			loadXml(newBible.settingsXML_PATH.ToString());
+			loadXml(newBible.settingsXML_PATH);
 
 			string xpath = "/talmeren/settings/selectedbible/bible";
 			XmlNode titleNode = doc.SelectSingleNode(xpath);

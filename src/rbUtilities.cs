@@ -88,7 +88,7 @@ namespace torleVel
                         return rString;
                     }
 
-                    return (value).ToString();
+                    return value.ToString();
                 }
 
                 return "";
@@ -107,7 +107,7 @@ namespace torleVel
             {
                 if (value != null)
                 {
-                    int rInt = int.Parse((encoding.GetString((byte[]) value, 0, ((byte[]) value).Length)).ToString());
+                    int rInt = int.Parse(encoding.GetString((byte[]) value, 0, ((byte[]) value).Length));
 
                     return rInt;
                 }
@@ -206,7 +206,7 @@ namespace torleVel
         {
             int textINT = num;
             string wrdChnge = "";
-            int ttxtLgth = int.Parse(text.Length.ToString());
+            int ttxtLgth = text.Length;
 
             if (ttxtLgth > textINT)
             {
@@ -214,9 +214,9 @@ namespace torleVel
             }
             else
             {
-                wrdChnge = (text).ToString();
+                wrdChnge = text;
             }
-            return ((wrdChnge).ToString());
+            return wrdChnge;
         }
         #endregion reduce text
         #region SEARCH STRING LOCATOR
@@ -228,10 +228,10 @@ namespace torleVel
             string padF = "";
             string padB = "";
             //ttxtLgth - length of the text
-            int ttxtLgth = int.Parse(text.Length.ToString());
+            int ttxtLgth = text.Length;
 
             //location of first instance of our needle
-            int ipos = text.IndexOf((textToFind).ToString());
+            int ipos = text.IndexOf(textToFind);
             if (ipos != -1)
             {
                 if ((ipos - padfront) > 0) { padF = "..."; padfront = ipos - padfront; } else { padfront = 0; }
@@ -240,9 +240,9 @@ namespace torleVel
             }
             else
             {
-                sRes = (text).ToString();
+                sRes = text;
             }
-            return ((sRes).ToString());
+            return sRes;
 
         }
         #endregion search string locator
