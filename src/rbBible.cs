@@ -146,8 +146,6 @@ namespace torleVel
 			InitializeComponent();
 			newBible = this;
 			rect = Common.Instance.ClientRectangle;
-			Rectangle bkRect = new Rectangle(0, 0, rect.Width, rect.Height  - FooterHeight);
-			int scale = Common.Instance.ScreenFactor;
 			Common.Instance.bkRect = new Rectangle(0, 0, rect.Width, rect.Height  - FooterHeight);
 
 			_myProgressTimer.Interval = 30;
@@ -207,7 +205,6 @@ namespace torleVel
 					}
 					if (bSkip == false) {
 						newBible.Download_LOCKED = true;
-						string downloadSavePath = newBible.App_LOCAL_PATH + "\\DBs\\" + bkDownload.Filename;
 						//Create book download object
 						newBible.BookDownloading =
                         new BookDownload(bkDownload.ID, bkDownload.Code, bkDownload.Title, bkDownload.Filename, bkDownload.DownloadURL);
@@ -288,7 +285,6 @@ namespace torleVel
 			MessageBox.Show("Could not download file", "Error");
 		}
 		private void AllDone(object sender, EventArgs e) {
-			Cursor.Current = Cursors.Default;
 			Cursor.Current = Cursors.Default;
 			MessageBox.Show("Download Completed!");
 			Download_LOCKED = false;
@@ -445,8 +441,7 @@ namespace torleVel
 				Cursor.Current = Cursors.WaitCursor;
 				if (_mySearchResults != null)
 					_mySearchResults.Clear();
-				string mySQLineQuery = mySimpleSearchSQL(queryString);
-				string myQueryString = mySQLineQuery;
+				string myQueryString = mySimpleSearchSQL(queryString);
 				SqlCeDataReader dr = null;
 				int myCounter = 0;
 				try {
@@ -460,7 +455,6 @@ namespace torleVel
 					int myChapter = 0;
 					string myContent = "";
 					string myBook = "";
-					StringBuilder sb = new StringBuilder();
 					while (dr.Read()) {
 						myVerse = Convert.ToInt32(dr["verse"]); 
 						myBookId = Convert.ToInt32(dr["bookid"]); 
@@ -599,15 +593,13 @@ namespace torleVel
 		private void previousBtn_MouseUp(object sender, MouseEventArgs e) {
 			hideAllPanel();
 			//  1 = lnkbooks, 2 = booksList, 3 = versesList, 
-			int nextNavSpot = lastNavSpot;
-			bool flag = false;
-			switch (nextNavSpot) {
+			switch (lastNavSpot) {
 				case 2:
-					lnkbooksLOAD(flag);
+					lnkbooksLOAD(false);
 					                
 					break;
 				case 3:
-					BookChapterEvt_Clicked(lastBookSELECTED, flag);
+					BookChapterEvt_Clicked(lastBookSELECTED, false);
 					                
 					break;
 			}
@@ -666,11 +658,8 @@ namespace torleVel
 		}
 		public static void loadXml(string filePath) {
 			// Load the data from the XML file.
-			string settingsXMLPath = @filePath;
-
 			XmlDocument mydoc = new XmlDocument();
-			mydoc.Load(settingsXMLPath);
-			if (newBible.doc == null) newBible.doc = new XmlDocument();
+			mydoc.Load(filePath);
 			newBible.doc = mydoc;
 		}
 
@@ -707,7 +696,7 @@ namespace torleVel
 		}
 		private void setupSettingsPanel() {
 			int leftManager = 8;
-			int distY = 80;
+			int distY;
 			settingsPnl.Parent = this;
 			MainSettingsPnl.Visible = true;
             MainSettingsPnl.Dock = DockStyle.Fill;
@@ -723,7 +712,6 @@ namespace torleVel
 			settingsTitleLabel.Location = new Point(leftManager + 2, distY);
 			settingsTitleLabel.Parent = MainSettingsPnl;
 
-			distY = 185;
 			Label ST = new Label();
 			ST.Font = new Font("Arial", 7.55F, FontStyle.Regular);
 			ST.ForeColor = this.ForeColor;
@@ -957,7 +945,6 @@ namespace torleVel
 			string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
 			menuPnl.Size = new Size(formWidth, 80);
-			Bitmap menuBackground = new Bitmap(appPath + "/Res/menu_bg.jpg");
 			menuBG.Size = new Size(formWidth, 80);
 			menuBG.Parent = menuPnl;
 			mainSectionLabel.Size = new Size(formWidth, 80);
@@ -1201,20 +1188,16 @@ namespace torleVel
 			hideAllSettingsPanel();
 			if (_myTranslationDownloadList != null)
 				_myTranslationDownloadList.Clear();
-			string m_xmlPath;
+			string xmlPath;
 			string xpathLocation;
 			XmlNodeList nodeList;
 			int counter;
-			string xpath;
-			m_xmlPath = "data.xml";
-			xpathLocation = "";
-			xpath = "";
 
 			xpathLocation = "/talmeren/settings/availabletranslations/bible";
 			Cursor.Current = Cursors.WaitCursor;
 			//online
-			m_xmlPath = rbUtilities.FileFullPath_TRANS_Remote_XML("/xmlConfig/WM_data.xml");
-			nodeList = rbUtilities.getBIBLE_TRANS_Remote_XML(xpathLocation, m_xmlPath);
+			xmlPath = rbUtilities.FileFullPath_TRANS_Remote_XML("/xmlConfig/WM_data.xml");
+			nodeList = rbUtilities.getBIBLE_TRANS_Remote_XML(xpathLocation, xmlPath);
 			counter = 0;
 			try {
 				foreach (XmlNode node in nodeList) {

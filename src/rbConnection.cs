@@ -8,8 +8,7 @@ namespace torleVel
 
         public static string connectionString()
         {
-            string connectGeniePath = "Data Source=kjv.db;Version=3;";
-            return connectGeniePath;
+            return "Data Source=kjv.db;Version=3;";
         }
 
 

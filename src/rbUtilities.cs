@@ -11,47 +11,45 @@ namespace torleVel
     internal class rbUtilities
     {
 
-        #region TRAANSLATION FUNCTION - REMOTE XML
+        #region TRANSLATION FUNCTION - REMOTE XML
 
         public static String FileFullPath_TRANS_Remote_XML(String xmlfile)
         {
-            String x = "";
+            String fullPath = "";
             try
             {
                 using (com.talmeren.www.torleVel_WM_Service trans = new com.talmeren.www.torleVel_WM_Service())
                 {
-                    x = trans.fileFullPath(xmlfile);
+                    fullPath = trans.fileFullPath(xmlfile);
                 }
             }
-            catch (System.Exception Ex)
+            catch (System.Exception)
             {
-                String errorMsg = Ex.Message;
             }
-            return x;
+            return fullPath;
         }
 
         public static XmlNodeList getBIBLE_TRANS_Remote_XML(String xPath, String xmlfile)
         {
-            XmlNode Book_Node = null;
-            XmlNodeList Chapter_Nodes = null;
+            XmlNode rootNode = null;
+            XmlNodeList selectedNodes = null;
             if (!String.IsNullOrEmpty(xmlfile))
             {
                 try
                 {
                     using (com.talmeren.www.torleVel_WM_Service trans = new com.talmeren.www.torleVel_WM_Service())
                     {
-                        Book_Node = trans.getRBBibleWebXmlFileCache(xmlfile);
+                        rootNode = trans.getRBBibleWebXmlFileCache(xmlfile);
                         XmlDocument bibleDoc = new XmlDocument();
-                        bibleDoc.AppendChild(bibleDoc.ImportNode(Book_Node, true));
-                        Chapter_Nodes = bibleDoc.SelectNodes(xPath);
+                        bibleDoc.AppendChild(bibleDoc.ImportNode(rootNode, true));
+                        selectedNodes = bibleDoc.SelectNodes(xPath);
                     }
                 }
-                catch (System.Exception Ex)
+                catch (System.Exception)
                 {
-                    String errorMsg = Ex.Message;
                 }
             }
-            return Chapter_Nodes;
+            return selectedNodes;
         }
         #endregion
         #region byte
@@ -84,8 +82,7 @@ namespace torleVel
                 {
                     if (IsByte(value))
                     {
-                        string rString = encoding.GetString((byte[]) value, 0, ((byte[]) value).Length);
-                        return rString;
+                        return encoding.GetString((byte[]) value, 0, ((byte[]) value).Length);
                     }
 
                     return value.ToString();
@@ -107,9 +104,7 @@ namespace torleVel
             {
                 if (value != null)
                 {
-                    int rInt = int.Parse(encoding.GetString((byte[]) value, 0, ((byte[]) value).Length));
-
-                    return rInt;
+                    return int.Parse(encoding.GetString((byte[]) value, 0, ((byte[]) value).Length));
                 }
 
                 return 0;
@@ -183,40 +178,38 @@ namespace torleVel
         #region STOP WORD REMOVAL:wordsRemoval
         public static string StopWordsRemoval(string text)
         {
-            String stopwrds = "I, a, an, are, as, at, be, by, for, from, in, is, it, la, of, on, or, that, the, this, to, was, and, the, how, am";
-            String lowerwrds = text;
+            String stopWords = "I, a, an, are, as, at, be, by, for, from, in, is, it, la, of, on, or, that, the, this, to, was, and, the, how, am";
+            String reducedText = text;
             if (!String.IsNullOrEmpty(text))
             {
                 //strip out spaces
-                stopwrds = Regex.Replace(stopwrds, @"\s", "");
-                String[] stopwordsList = stopwrds.Split(',');
-                String cLower = "";
-                foreach (String stopwrd in stopwordsList)
+                stopWords = Regex.Replace(stopWords, @"\s", "");
+                String[] stopwordsList = stopWords.Split(',');
+                String wordPattern = "";
+                foreach (String stopWord in stopwordsList)
                 {
-                    cLower = @"\b" + stopwrd + @"\b";
-                    lowerwrds = Regex.Replace(lowerwrds, @cLower, "", RegexOptions.IgnoreCase);
+                    wordPattern = @"\b" + stopWord + @"\b";
+                    reducedText = Regex.Replace(reducedText, wordPattern, "", RegexOptions.IgnoreCase);
                 }
-                lowerwrds = Regex.Replace(lowerwrds, "[^a-zA-Z0-9]", " ", RegexOptions.IgnoreCase);
+                reducedText = Regex.Replace(reducedText, "[^a-zA-Z0-9]", " ", RegexOptions.IgnoreCase);
             }
-            return lowerwrds.Trim();
+            return reducedText.Trim();
         }
         #endregion StopWordsRemoval
         #region REDUCE TEXT
         public static string ReduceText(string text, int num, string hellip)
         {
-            int textINT = num;
-            string wrdChnge = "";
-            int ttxtLgth = text.Length;
+            string reducedText = "";
 
-            if (ttxtLgth > textINT)
+            if (text.Length > num)
             {
-                wrdChnge = text.Substring(0, textINT) + hellip;
+                reducedText = text.Substring(0, num) + hellip;
             }
             else
             {
-                wrdChnge = text;
+                reducedText = text;
             }
-            return wrdChnge;
+            return reducedText;
         }
         #endregion reduce text
         #region SEARCH STRING LOCATOR
@@ -224,25 +217,24 @@ namespace torleVel
         {
             int padfront = 40;
             int padback = 40;
-            string sRes = "";
+            string result = "";
             string padF = "";
             string padB = "";
-            //ttxtLgth - length of the text
-            int ttxtLgth = text.Length;
+            int textLength = text.Length;
 
             //location of first instance of our needle
             int ipos = text.IndexOf(textToFind);
             if (ipos != -1)
             {
                 if ((ipos - padfront) > 0) { padF = "..."; padfront = ipos - padfront; } else { padfront = 0; }
-                if ((ipos + textToFind.Length + padback) < ttxtLgth) { padB = "..."; padback = ipos + textToFind.Length + padback - padfront; } else { padback = ttxtLgth - padfront; }
-                sRes = padF + text.Substring(padfront, padback) + padB;
+                if ((ipos + textToFind.Length + padback) < textLength) { padB = "..."; padback = ipos + textToFind.Length + padback - padfront; } else { padback = textLength - padfront; }
+                result = padF + text.Substring(padfront, padback) + padB;
             }
             else
             {
-                sRes = text;
+                result = text;
             }
-            return sRes;
+            return result;
 
         }
         #endregion search string locator
