@@ -72,7 +72,6 @@ namespace torleVel
 			// The back buffer is sized from Rect, so Rect must be set before the bitmap is
 			// created. Its height leaves out FooterHeight.
 			Rect = new Rectangle(0, 0, Common.Instance.bkRect.Width, Common.Instance.bkRect.Height - FooterHeight);
-			bmpBackBuffer = null;
 			bmpBackBuffer = new Bitmap(Rect.Width, Rect.Height);
 			brushScrollPosition = new SolidBrush(Color.Gray);
 			scrollPosition = 0;
@@ -90,11 +89,11 @@ namespace torleVel
         #endregion
 
         #region Properties
-		string _aPP_PATH = "";
+		string appPath = "";
 		public string APP_PATH
 		{
-			get { return _aPP_PATH; }
-			set { _aPP_PATH = value; }
+			get { return appPath; }
+			set { appPath = value; }
 		}
 
 		#region Property - TotalListHeight
@@ -495,7 +494,7 @@ namespace torleVel
 		}
 		#endregion
 	
-		#region MyRegion
+		#region Selection
 
 		/// <summary>
 		/// Passes the item to the rbBible handler for its Type. Types other than "book" and
@@ -503,18 +502,13 @@ namespace torleVel
 		/// </summary>
 		private void BookListItem_SELECTED(BookListItem bk)
 		{
-			StringBuilder s = new StringBuilder();
-			s = new StringBuilder(bk.Type.ToString());
-
-			Boolean IS_MOUSE = true;
-
-			switch (s.ToString())
+			switch (bk.Type)
 			{
 				case "book":
-					rbBible.BookChapterEvt_Clicked(bk, IS_MOUSE);
+					rbBible.BookChapterEvt_Clicked(bk, true);
 					break;
 				case "chapter":
-					rbBible.ChapterEvt_Clicked(bk, IS_MOUSE);
+					rbBible.ChapterEvt_Clicked(bk, true);
 					break;
 			}
 		}

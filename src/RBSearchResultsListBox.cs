@@ -69,12 +69,11 @@ namespace torleVel
 			set { selectedItem = value;  }
 		}
 
-		private string _aPP_PATH = "";
+		private string appPath = "";
 
 
 		public RBSearchResultsListBox()
 		{
-			bmpBackBuffer = null;
 			bmpBackBuffer = new Bitmap(Math.Max(ClientSize.Width, 1), Math.Max(ClientSize.Height, 1));
 
 			brushScrollPosition = new SolidBrush(Color.Gray);
@@ -96,8 +95,8 @@ namespace torleVel
 
 		public string APP_PATH
 		{
-			get { return _aPP_PATH; }
-			set { _aPP_PATH = value; }
+			get { return appPath; }
+			set { appPath = value; }
 		}
 
 
@@ -220,7 +219,7 @@ namespace torleVel
 			int elementHeight2 = TitleHeight;
 
 			int modifiedYAddress = scrollPosition;
-			g.Clear(Color.FromArgb(232, 232, 232));
+			g.Clear(Common.Instance.BackColor);
 			Font mainTextFont = new Font("Arial", 9f, FontStyle.Bold);
 			
 			Font moduleFont = new Font("Arial", 7f, FontStyle.Bold);
@@ -255,22 +254,16 @@ namespace torleVel
 					Rectangle boundsModule = new Rectangle(12, modifiedYAddress + elementHeight + 2, ClientSize.Width - 10, elementHeight2);
 
 
-					const int middleSeperatorHeight = 3;
 					if (textItem == SelectedItem)
 					{
-						Pen blackPen = new Pen(Color.Black, middleSeperatorHeight);
 						SolidBrush aBrush = new SolidBrush(Color.FromArgb(112, 112, 112));
 						SolidBrush aBrushD = new SolidBrush(Color.FromArgb(40, 40, 40));
-
-						Rectangle selectionRectangle = new Rectangle(0, modifiedYAddress, ClientSize.Width, item_height);
-
 
 						g.FillRectangle(aBrush, 0, modifiedYAddress, border_width, yCenterL1);
 						g.FillRectangle(aBrushD, 0, modifiedYAddress + yCenterL1, border_width, yCenterL1);
 
 						g.DrawString(textItem.Content, mainTextFont, textBrushL, boundsDrawing, alignment);
 						g.DrawString(textItem.BookTitle + " " + textItem.ChapterID + ":" + textItem.ID, moduleFont, textBrushL, boundsModule, alignment);
-						blackPen.Dispose();
 						aBrush.Dispose();
 						aBrushD.Dispose();
 					}
@@ -317,10 +310,10 @@ namespace torleVel
 
 			// With 10 items (1110) and parentBaseHeight 400, the thumb is 398*398/1110 = 143 px
 			// tall. At scrollPosition -555 its top sits at 1 + 199 = 200.
-			float postionRate = (TotalListHeight == 0) ? (0) : Math.Min(1, ((float)-scrollPosition / TotalListHeight));
+			float positionRate = (TotalListHeight == 0) ? (0) : Math.Min(1, ((float)-scrollPosition / TotalListHeight));
 			float sizeRate = (TotalListHeight == 0) ? (1) : Math.Min(1, ((float)scrollMinHeight / TotalListHeight));
 
-			int scrollTop = 1 + (int)Math.Round(scrollMinHeight * postionRate);
+			int scrollTop = 1 + (int)Math.Round(scrollMinHeight * positionRate);
 			int height = (int)Math.Round(scrollMinHeight * sizeRate);
 
 			g.FillRectangle(brushScrollPosition, new Rectangle(Width - 6 - 1, scrollTop, 8, height));

@@ -88,7 +88,6 @@ namespace torleVel
 
         public RBTextBox()
         {
-            this.bmpBackBuffer = null;
             this.bmpBackBuffer = new Bitmap(Math.Max(this.ClientSize.Width, 1), Math.Max(this.ClientSize.Height, 1));            
             this.brushScrollPosition = new SolidBrush(Color.Gray);
             this.scrollPosition = 0;
@@ -181,13 +180,11 @@ namespace torleVel
         }
         private void DrawItems(Graphics g)
         {
-            int width = GetItemWidth();
             int height = 0;
             int numofitemheight = 0;
-            int top1 = this.scrollPosition;
+            int top = this.scrollPosition;
             g.Clear(Color.FromArgb(225, 225, 225));
             Font font1 = new Font("Arial", 9, System.Drawing.FontStyle.Regular);
-            Color fontColor = new Color();
             SolidBrush textGray = new SolidBrush(Color.FromArgb(29, 29, 29));
             StringFormat sFormat = new StringFormat();
             Rectangle mMeasuredRect;
@@ -198,17 +195,17 @@ namespace torleVel
                 height = RBMeasureString.MeasureString(g, item.Content, mMeasuredRect,false).Height + 12;
                 Debug.WriteLine(string.Concat("height ", height));
                 numofitemheight += height;
-                if (!((top1 + this.TotalListHeight <= 0 || !(top1 < this.Height))))
+                if (!((top + this.TotalListHeight <= 0 || !(top < this.Height))))
                 {
-                    Rectangle rect = new Rectangle(4, top1, base.ClientSize.Width, height);
-                    Rectangle clipRectText = new Rectangle(12, top1 + 15, base.ClientSize.Width - 25, height);
+                    Rectangle rect = new Rectangle(4, top, base.ClientSize.Width, height);
+                    Rectangle clipRectText = new Rectangle(12, top + 15, base.ClientSize.Width - 25, height);
                     using (Region clip = new Region(rect))
                         g.Clip = clip;
                     g.DrawString(item.Content,font1, textGray, clipRectText, sFormat);
                     g.ResetClip();
-                    top1 += height;
+                    top += height;
                 }
-                top1 += 1; // line height
+                top += 1; // line height
             }
             TotalListHeight = numofitemheight;
             Debug.WriteLine ("DrawItems - TotalHeight: " + TotalListHeight);
@@ -218,13 +215,11 @@ namespace torleVel
         }
         private void DrawSingleItem(Graphics g)
         {
-            int width = GetItemWidth();
             int height = ItemHeight;
             int top = scrollPosition;
             TotalListHeight = 1;
             g.Clear(Color.FromArgb(225, 225, 225));
             Font font1 = new Font("Arial", 9, System.Drawing.FontStyle.Regular);            
-            Color fontColor = new Color();
             SolidBrush textGray = new SolidBrush(Color.FromArgb(29, 29, 29));
             StringFormat sFormat = new StringFormat();
             Rectangle mMeasuredRect;

@@ -10,7 +10,7 @@ namespace torleVel
     public class TextListBox : RBTextBox
     {
         #region Public Properties
-        const int FONT_SIZE = 10;	// 10
+        const int FONT_SIZE = 10;
 
         const int DRAW_OFFSET = 5;
         

@@ -25,7 +25,6 @@ namespace torleVel
             // Field initializers run before this body, so FooterHeight is already 70 here. Rect
             // starts at (0,0), and GetItemAt relies on that.
             this.Rect = new Rectangle(0, 0, Common.Instance.bkRect.Width, Common.Instance.bkRect.Height - FooterHeight);
-            this.bmpBackBuffer = null;
             // Sized from Rect rather than the control, so the buffer matches the drawn area even
             // before the first resize.
             this.bmpBackBuffer = new Bitmap(this.Rect.Width, this.Rect.Height);
@@ -44,8 +43,8 @@ namespace torleVel
         #region properties
         public string APP_PATH
         {
-            get { return _aPP_PATH; }
-            set { _aPP_PATH = value; }
+            get { return appPath; }
+            set { appPath = value; }
         }
         #endregion
 
@@ -118,7 +117,7 @@ namespace torleVel
         public event EventHandler SelectedIndexChanged;
 
 
-        private string _aPP_PATH = "";
+        private string appPath = "";
 
 
         #endregion
@@ -233,25 +232,24 @@ namespace torleVel
         {
             g.Clear(Common.Instance.BackColor);
 
-            int fh = ListItemHeight / 2;
-            int w = this.Rect.Width;
+            int halfHeight = ListItemHeight / 2;
 
-            // j is the first visible row and k is one past the last. With ListItemHeight 70,
-            // scrollPosition -150 and Rect.Height 330: j = 2 and k = min(2 + 4 + 2, Count) = 8.
+            // first is the first visible row and last is one past the last. With ListItemHeight 70,
+            // scrollPosition -150 and Rect.Height 330: first = 2 and last = min(2 + 4 + 2, Count) = 8.
             // The extra 2 covers rows cut off at the top and bottom. ListItemHeight must not be 0.
-            int j = Math.Max(-(scrollPosition / (ListItemHeight)), 0);
-            int k = Math.Min(j + (this.Rect.Height / (ListItemHeight)) + 2, ListItems.Count);
+            int first = Math.Max(-(scrollPosition / ListItemHeight), 0);
+            int last = Math.Min(first + (this.Rect.Height / ListItemHeight) + 2, ListItems.Count);
             int yPos = 0;
 
-            for (int i = j; i < k; i++)
+            for (int i = first; i < last; i++)
             {
-                yPos = Rect.Top + (ListItemHeight) * i + (scrollPosition);
+                yPos = Rect.Top + ListItemHeight * i + scrollPosition;
 
                 // Rows are matched by reference, not by Code.
                 if (ListItems[i] == this.SelectedItem)
                 {
-                    g.FillRectangle(this.BookHighlightBrushTop, new Rectangle(0, yPos, Rect.Width, fh));
-                    g.FillRectangle(this.BookHighlightBrushBottom, new Rectangle(0, yPos + fh, Rect.Width, fh));
+                    g.FillRectangle(this.BookHighlightBrushTop, new Rectangle(0, yPos, Rect.Width, halfHeight));
+                    g.FillRectangle(this.BookHighlightBrushBottom, new Rectangle(0, yPos + halfHeight, Rect.Width, halfHeight));
                 }
                 else
                 {
@@ -261,7 +259,7 @@ namespace torleVel
                 }
                 // Rows get their position again on every paint. Their stored Rect is only valid
                 // for the current scroll offset.
-                ListItems[i].Rect = new Rectangle(0, Rect.Top + (ListItemHeight) * i + (scrollPosition), Rect.Width, ListItemHeight);
+                ListItems[i].Rect = new Rectangle(0, Rect.Top + ListItemHeight * i + scrollPosition, Rect.Width, ListItemHeight);
                 ListItems[i].DoPaint(g);
             }
         }
@@ -346,16 +344,16 @@ namespace torleVel
         /// </summary>
         private object GetItemAt(int xPos, int yPos)
         {
-            int y = 0;
-            int rightBorder = scrollPosition;
+            int yBottom = 0;
+            int yOffset = scrollPosition;
             foreach (object item in ListItems)
             {
-                y = rightBorder + ListItemHeight;
-                if (yPos >= rightBorder && yPos < y)
+                yBottom = yOffset + ListItemHeight;
+                if (yPos >= yOffset && yPos < yBottom)
                 {
                     return item;
                 }
-                rightBorder = y;
+                yOffset = yBottom;
             }
             return null;
         }

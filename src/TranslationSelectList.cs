@@ -103,7 +103,6 @@ namespace torleVel
             Rect = new Rectangle(0, 0, Common.Instance.bkRect.Width, Common.Instance.bkRect.Height - FooterHeight);
 
             
-            bmpBackBuffer = null;
             bmpBackBuffer = new Bitmap(Rect.Width, Rect.Height);
             brushScrollPosition =new SolidBrush(Color.Gray);
             
@@ -119,16 +118,16 @@ namespace torleVel
 
         }
 
-        String _aPP_PATH = "";
+        String appPath = "";
         public String APP_PATH
         {
             get
             {
-                return _aPP_PATH;
+                return appPath;
             }
             set
             {
-                _aPP_PATH = value;
+                appPath = value;
             }
         }
 
@@ -279,8 +278,6 @@ namespace torleVel
 
             int item_half = ListItemHeight / 2;
             
-            int thisWidth = Rect.Width;
-            
             // scrollPosition is 0 or negative as the list scrolls down. With ListItemHeight 50,
             // scrollPosition -120, Rect.Height 400 and 20 items, first is 2 and last is min(2 + 8
             // + 2, 20) = 12. The extra 2 cover the rows cut off at the top and bottom.
@@ -291,21 +288,21 @@ namespace torleVel
             // list based on the scrollPosition.  Spend a little time on it to 
             // see how it works!
 
-            int i = 0;
+            int yPos = 0;
             for (int idx = first; idx < last; idx++)
             {
-                // For idx 2 in that example, i is 100 - 120 = -20, so the row starts partly above
+                // For idx 2 in that example, yPos is 100 - 120 = -20, so the row starts partly above
                 // the view.
-                i = Rect.Top + (this.ListItemHeight * idx) + this.scrollPosition;
+                yPos = Rect.Top + (this.ListItemHeight * idx) + this.scrollPosition;
 
                     // This compares by reference. Every other visible item is marked inactive so
                     // that only the selected row draws in white.
                     if (this.ListItems[idx] == this.SelectedItem)
                     {
                                 // fill the rectangle with the highlight
-                                g.FillRectangle(this.BookHighlightBrushTop, new Rectangle(0, i, Rect.Width, item_half));
+                                g.FillRectangle(this.BookHighlightBrushTop, new Rectangle(0, yPos, Rect.Width, item_half));
 
-                                g.FillRectangle(this.BookHighlightBrushBottom, new Rectangle(0, i + item_half, Rect.Width, item_half));
+                                g.FillRectangle(this.BookHighlightBrushBottom, new Rectangle(0, yPos + item_half, Rect.Width, item_half));
                     }
                     else
                     {

@@ -53,14 +53,12 @@ namespace torleVel
 		protected override void OnPaint(PaintEventArgs e)
 		{		
 			Graphics g = e.Graphics;
-            Font F = new Font("Arial", 12, FontStyle.Regular);
-            Color colorBlack = Color.FromArgb(236, 235, 232); 
-            SolidBrush brushBlack = new SolidBrush(Color.FromArgb(236, 235, 232)); ;
+            Font font = new Font("Arial", 12, FontStyle.Regular);
+            SolidBrush textBrush = new SolidBrush(Color.FromArgb(236, 235, 232));
 			
             if (this.textAlign == Align.Center)
             {
-                SizeF LabelTextSize = new SizeF();
-                LabelTextSize = e.Graphics.MeasureString(this.Text, F);
+                SizeF LabelTextSize = e.Graphics.MeasureString(this.Text, font);
 
                 float x = 0;
                 float y = 0;
@@ -75,7 +73,7 @@ namespace torleVel
                 Rectangle src = new Rectangle(0, 0, this.LabelBackground.Width, this.LabelBackground.Height);
                 // Draw the background image at the specified destination using the specified portion of the image
                 g.DrawImage(this.LabelBackground, dest, src, GraphicsUnit.Pixel);
-                g.DrawString(this.Text, F, brushBlack, x + 16, y + 18);
+                g.DrawString(this.Text, font, textBrush, x + 16, y + 18);
             }
             else
             {
@@ -88,11 +86,11 @@ namespace torleVel
                
                 // Finally Draw the background image at the specified destination using the specified portion of the image
                 g.DrawImage(this.LabelBackground, dest, src, GraphicsUnit.Pixel);
-                g.DrawString(this.Text, F, brushBlack, 16, 18);
+                g.DrawString(this.Text, font, textBrush, 16, 18);
 
             }                
-			F.Dispose();
-			brushBlack.Dispose();
+			font.Dispose();
+			textBrush.Dispose();
 			base.OnPaint(e);
 		}
 		public override string Text

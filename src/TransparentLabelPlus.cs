@@ -75,8 +75,7 @@ namespace torleVel
 			
             if (this.textAlign == TextAlign.Center)
             {
-                SizeF LabelTextSize = new SizeF();
-                LabelTextSize = e.Graphics.MeasureString(this.Text, this.InputFont);
+                SizeF LabelTextSize = e.Graphics.MeasureString(this.Text, this.InputFont);
 
                 float x = 0;
                 float y = 0;
