@@ -485,7 +485,7 @@ namespace torleVel
 						updateMainTitle("Search Results");
 					}
 				}
-				_mySearchResults.Bounds = new Rectangle(0, 80, screenX, screenY);
+				_mySearchResults.Bounds = new Rectangle(0, Common.Instance.HeaderHeight, screenX, screenY);
 				Cursor.Current = Cursors.Default;
 				SearchTextBox.Enabled = true;
 				SearchTextLabelEnabled = true;
@@ -944,10 +944,10 @@ namespace torleVel
 			int formHeight = base.Height;
 			string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-			menuPnl.Size = new Size(formWidth, 80);
-			menuBG.Size = new Size(formWidth, 80);
+			menuPnl.Size = new Size(formWidth, Common.Instance.HeaderHeight);
+			menuBG.Size = new Size(formWidth, Common.Instance.HeaderHeight);
 			menuBG.Parent = menuPnl;
-			mainSectionLabel.Size = new Size(formWidth, 80);
+			mainSectionLabel.Size = new Size(formWidth, Common.Instance.HeaderHeight);
 			mainSectionLabel.Location = new Point(0, 0);
 			mainSectionLabel.Parent = menuPnl;
 			mainSectionLabel.LabelLoc = new Point(menuPnl.Location.X, menuPnl.Location.Y);
@@ -958,7 +958,7 @@ namespace torleVel
 			bottomMenuPnl.Parent = this;
 			bottomMenuPnl.BringToFront();
 			Bitmap bottomBar = new Bitmap(appPath + "/Res/bottom_bar.jpg");
-			Bitmap bottomBackground = new Bitmap(formWidth, 80);
+			Bitmap bottomBackground = new Bitmap(formWidth, FooterHeight);
 			using (Graphics g = Graphics.FromImage(bottomBackground)) {
 				g.DrawImage(bottomBar, new Rectangle(0, 0, bottomBackground.Width, bottomBackground.Height), new Rectangle(0, 0, bottomBar.Width, bottomBar.Height), GraphicsUnit.Pixel);
 			}
@@ -1025,7 +1025,7 @@ namespace torleVel
 			int formHeight = base.Height;
 			string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
 			Bitmap menuBackground = new Bitmap(appPath + "\\Res\\menu_bg.jpg");
-			Bitmap scaledBackground = new Bitmap(formWidth, 80);
+			Bitmap scaledBackground = new Bitmap(formWidth, Common.Instance.HeaderHeight);
 			using (Graphics g = Graphics.FromImage(scaledBackground)) {
 				g.DrawImage(menuBackground, new Rectangle(0, 0, scaledBackground.Width, scaledBackground.Height), new Rectangle(0, 0, menuBackground.Width, menuBackground.Height), GraphicsUnit.Pixel);
 			}
@@ -1071,7 +1071,7 @@ namespace torleVel
 				_myVerses.Visible = true;
 				_myVerses.Show();
 			}
-			_myVerses.Bounds = new Rectangle(0, 80, screenX, screenY);
+			_myVerses.Bounds = new Rectangle(0, Common.Instance.HeaderHeight, screenX, screenY);
 		}
 
 		private void LoadVersesBrowser(BookListItem chptr) {
@@ -1113,7 +1113,7 @@ namespace torleVel
 				_myVersesBrowser.Visible = true;
 				_myVersesBrowser.Show();
 			}
-			_myVersesBrowser.Bounds = new Rectangle(0, 80, screenX, rect.Height - (FooterHeight + HeaderHeight + 80));
+			_myVersesBrowser.Bounds = new Rectangle(0, Common.Instance.HeaderHeight, screenX, rect.Height - (FooterHeight + HeaderHeight + Common.Instance.HeaderHeight));
 		}
 
 		private void updateConnectionString() {
@@ -1178,7 +1178,7 @@ namespace torleVel
 				for (int i = 0; i < bookNames.Length; i++) {
 					_myBooks.AddItem(new BookListItem(i + 1, bookNames[i], chapterCounts[i], "book", 0));
 				}
-				_myBooks.Bounds = new Rectangle(0, 80, rect.Width, rect.Height - FooterHeight);
+				_myBooks.Bounds = new Rectangle(0, Common.Instance.HeaderHeight, rect.Width, rect.Height - FooterHeight);
 				updateMainTitle("Books - " + CurrentTranslationCode);
 			}
 		}
@@ -1206,7 +1206,7 @@ namespace torleVel
 					}
 					counter += 1;
 				}
-				_myTranslationDownloadList.Bounds = new Rectangle(0, 80, screenX, 300);
+				_myTranslationDownloadList.Bounds = new Rectangle(0, Common.Instance.HeaderHeight, screenX, 300);
 			} catch (Exception exc) {
 
 			}
@@ -1246,7 +1246,7 @@ namespace torleVel
 						counter += 1;
 					}
 				}
-				_myTranslationSelectList.Bounds = new Rectangle(0, 80, screenX, screenY);
+				_myTranslationSelectList.Bounds = new Rectangle(0, Common.Instance.HeaderHeight, screenX, screenY);
 			} catch (Exception exc) {
 
 			}
@@ -1314,36 +1314,36 @@ namespace torleVel
 			contentPnl.Dock = DockStyle.Fill;
 			contentPnl.BackColor = Common.Instance.BackColor;
 			contentPnl.Parent = this;
-			contentPnl.Location = new Point(0, 80);
+			contentPnl.Location = new Point(0, Common.Instance.HeaderHeight);
 
 			chapterSelectPnl.Visible = true;
 			chapterSelectPnl.Dock = DockStyle.Fill;
 			chapterSelectPnl.BackColor = Common.Instance.BackColor;
 			chapterSelectPnl.Parent = this;
-			chapterSelectPnl.Location = new Point(0, 80);
+			chapterSelectPnl.Location = new Point(0, Common.Instance.HeaderHeight);
 
 			infoPnl.Visible = true;
 			infoPnl.Dock = DockStyle.Fill;
 			infoPnl.BackColor = Common.Instance.BackColor;
 			infoPnl.Parent = this;
-			infoPnl.Location = new Point(0, 80);
+			infoPnl.Location = new Point(0, Common.Instance.HeaderHeight);
 
 			searchPnl.Visible = true;
 			searchPnl.Dock = DockStyle.Fill;
 			searchPnl.BackColor = Common.Instance.BackColor;
 			searchPnl.Parent = this;
-			searchPnl.Location = new Point(0, 80);
+			searchPnl.Location = new Point(0, Common.Instance.HeaderHeight);
 
 			settingsPnl.Visible = true;
 			settingsPnl.Dock = DockStyle.Fill;
 			settingsPnl.BackColor = Common.Instance.BackColor;
 			settingsPnl.Parent = this;
-			settingsPnl.Location = new Point(0, 80);
+			settingsPnl.Location = new Point(0, Common.Instance.HeaderHeight);
 
 			ProgressBarPnl.Parent = this;
 			ProgressBarPnl.Visible = true;
 			ProgressBarPnl.BackColor = Common.Instance.BackColor;
-			ProgressBarPnl.Location = new Point(0, 80);
+			ProgressBarPnl.Location = new Point(0, Common.Instance.HeaderHeight);
 
 			_myBooks.Parent = contentPnl;
 
